@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using EpsonBankDriverS1000;
-using SCI2KPlusLibrary;
 
 namespace CaptureNET.SorterPages
 {

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 
 using EpsonBankDriverS2000;
-using SCI2KPlusLibrary;
 
 namespace CaptureNET.SorterPages
 {

@@ -783,15 +783,15 @@ namespace CaptureNET.SorterPages
                 if (deviceType != (int)VisionAPI.DeviceTypeEnum.DEVTYPE_SCAN_VISIONPLUS_200 
                     && deviceType != (int)VisionAPI.DeviceTypeEnum.DEVTYPE_SCAN_VISIONPLUS_300)
                 {
-                    UInt32 DoubleFeedEnable     = (uint)CaptureNET.SorterParams.PaniniSorterParams.DoubleFeedEnable;
-                    UInt32 DoubleFeedPower      = (uint)CaptureNET.SorterParams.PaniniSorterParams.DoubleFeedPower;
-                    UInt32 DoubleFeedDelay      = (uint)CaptureNET.SorterParams.PaniniSorterParams.DoubleFeedDelay;
-                    UInt32 DoubleFeedConfidence = (uint)CaptureNET.SorterParams.PaniniSorterParams.DoubleFeedConfidence;
-                    UInt32 HoleFilter           = (uint)CaptureNET.SorterParams.PaniniSorterParams.HoleFilter;
-                    UInt32 EndorseDelay         = (uint)CaptureNET.SorterParams.PaniniSorterParams.EndorseDelay;
-                    UInt32 MaxSymbolsMicr       = (uint)CaptureNET.SorterParams.PaniniSorterParams.MaxSymbolsMicr;
-                    UInt32 MinLength            = (uint)CaptureNET.SorterParams.PaniniSorterParams.MinLength;
-                    UInt32 MaxLength            = (uint)CaptureNET.SorterParams.PaniniSorterParams.MaxLength;
+                    UInt32 DoubleFeedEnable     = (uint)global::CaptureNET.SorterParams.PaniniSorterParams.DoubleFeedEnable;
+                    UInt32 DoubleFeedPower      = (uint)global::CaptureNET.SorterParams.PaniniSorterParams.DoubleFeedPower;
+                    UInt32 DoubleFeedDelay      = (uint)global::CaptureNET.SorterParams.PaniniSorterParams.DoubleFeedDelay;
+                    UInt32 DoubleFeedConfidence = (uint)global::CaptureNET.SorterParams.PaniniSorterParams.DoubleFeedConfidence;
+                    UInt32 HoleFilter           = (uint)global::CaptureNET.SorterParams.PaniniSorterParams.HoleFilter;
+                    UInt32 EndorseDelay         = (uint)global::CaptureNET.SorterParams.PaniniSorterParams.EndorseDelay;
+                    UInt32 MaxSymbolsMicr       = (uint)global::CaptureNET.SorterParams.PaniniSorterParams.MaxSymbolsMicr;
+                    UInt32 MinLength            = (uint)global::CaptureNET.SorterParams.PaniniSorterParams.MinLength;
+                    UInt32 MaxLength            = (uint)global::CaptureNET.SorterParams.PaniniSorterParams.MaxLength;
 
                     // The sorter parameters are applied in a chain: each one is set only if the
                     // previous call returned 1. Out-of-range configured values are replaced with

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Text;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using WscSorter;
 using CaptureNET.SorterParams;
 
 namespace CaptureNET.SorterPages

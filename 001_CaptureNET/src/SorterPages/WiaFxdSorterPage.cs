@@ -9,7 +9,7 @@ using CaptureNET.Resources;
 
 namespace CaptureNET.SorterPages
 {
-    partial class WiaFxdSorterPage : CaptureNET.SorterPages.BaseSorterPage
+    partial class WiaFxdSorterPage : global::CaptureNET.SorterPages.BaseSorterPage
     {
         /// <summary>
         /// Lets Shutdown run Close on the UI thread when a host calls it from another thread.
