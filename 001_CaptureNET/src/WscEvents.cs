@@ -212,9 +212,10 @@ namespace CaptureNET {
         }
         static internal void OnInitializeComplete(object sender, InitializeCompleteEventArgs e)
         {
-            // A failed initialization closes the sorter page. This is posted before the handler,
-            // so it runs first on the UI thread.
-            if (!e.m_bSuccess)
+            // A failed initialization closes the sorter page, unless it is a call refused while
+            // another operation runs. This is posted before the handler, so it runs first on the
+            // UI thread.
+            if (!e.m_bSuccess && e.m_strInitReqStat.IndexOf(OP_ERROR_STRING) == -1)
             {
                 SyncContext.Post(o =>
                 {

@@ -1,3 +1,4 @@
+using WSErrorTypes = EpsonBankDriverS1000.WSErrorTypes;
 using com.epson.bank.driver;
 using System;
 using System.IO;

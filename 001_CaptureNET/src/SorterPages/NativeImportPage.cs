@@ -76,7 +76,7 @@ namespace CaptureNET.SorterPages
 			catch(Exception ex)
 			{
 				WscEvents.ErrorEvent(this, 200, Resources.Strings.niInitEx1 + ex.Message);
-				WscEvents.InitEvent(this, false, Resources.Strings.niInit1 + ex.Message);
+				WscEvents.InitEvent(this, false, Resources.Strings.niInitEx1 + ex.Message);
 				Close();
 			}
 		}
