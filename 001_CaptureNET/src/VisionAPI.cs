@@ -499,5 +499,34 @@ namespace CaptureNET
             public Snippet Properties;
         }
 
+        /// <summary>
+        /// Values the page hands to the native side or reads back from it. Where VapiInterfaceH
+        /// holds a value, the member takes it from there.
+        /// </summary>
+        public enum WmParUNotificationEnum { WMPAR_SORTER_CONNECTED, WMPAR_SORTER_DISCONNECTED, WMPAR_SORTER_NEW_DOCUMENT, WMPAR_SORTER_MICR_AVAILABLE, WMPAR_SET_DOWNSTREAM_OPTIONS, WMPAR_SORTER_SET_ITEM_OUTPUT, WMPAR_IMAGES_READY, WMPAR_DOC_COMPLETED, WMPAR_SORTER_EXCEPTION }
+        public enum DevStateEnum { DEVSTATE_BUSY }
+        public enum DevFeatureEnum { DFI_PRINTER_PRESENCE = VapiInterfaceH.DEVICE_FEATURE_PRINTER_TYPE }
+        public enum excpErrCodeEnum { SORTER_EXCP_FATAL_CAM_CALIBRATION }
+        public enum DeviceClassEnum { TWAIN_X }
+        public enum DeviceTypeEnum { DEVTYPE_SCAN_VISIONPLUS_200 = VapiInterfaceH.DEVICE_IDEAL, DEVTYPE_SCAN_VISIONPLUS_300 = VapiInterfaceH.DEVICE_WIDEAL }
+        public enum OnOffEnum { OFF = VapiInterfaceH.FALSE, ON = VapiInterfaceH.TRUE }
+        public enum SorterParameterEnum { SPI_DF_ENABLE, SPI_DF_POWER, SPI_DF_DELAY, SPI_DF_CONFIDENCE, SPI_HOLE_FILTER, SPI_ENDORSE_DELAY, SPI_MAXIT, SPI_MIN_LENGTH, SPI_MAX_LENGTH }
+        public enum MicrFontEnum { MICR_CMC7_E13B = VapiInterfaceH.MICR_FONT_AUTO, MICR_OCR = VapiInterfaceH.MICR_FONT_E13B_OCR }
+        public enum FormatEnum { PIM_1, PIM_1_5 }
+        public enum PagingEnum { MULTIPAGE = VapiInterfaceH.PAGING_ONLY_MULTI }
+        public enum ResolutionEnum { PIM_200DPI = VapiInterfaceH.RESOLUTION_200 }
+        public enum ColorDepthEnum { PIM_256COL }
+        public enum SnippetEnum { MAX_SNIPPETS = 10 }
+        public enum FeedingModeEnum { AUTOMATIC = VapiInterfaceH.HOPPER_FEED }
+        public enum FontWeightEnum { FW_HEAVY = VapiInterfaceH.FW_HEAVY }
+        // The LOGFONTA byte fields take the Win32 values.
+        public enum CharacterSetEnum { ANSI_CHARSET = 0 }
+        public enum PrecisionEnum { CLIP_STROKE_PRECIS = 2, OUT_STROKE_PRECIS = 3 }
+        public enum QualityEnum { DRAFT_QUALITY = 1 }
+        public enum PitchFamilyEnum { FIXED_PITCH = 1, FF_MODERN = 0x30 }
+        public enum PrinterParameterType { PPD_TEXT }
+        public enum VisionApiErrIdEnum { VSAPIERR_DEVICE = VapiInterfaceH.API_ERR_DEVICE, VSAPIERR_USB = VapiInterfaceH.API_ERR_USB }
+        public enum DeviceErrIdEnum { DEVERR_USB = VapiInterfaceH.DEVICE_ERR_USB }
+
     }
 }
