@@ -30,6 +30,11 @@ namespace CaptureNET.SorterPages
         private bool shutdownCalled;
         List<ScanItemReadyEventArgs> itemArgsList;
 
+        /// <summary>
+        /// The show-UI flag sent with MSG_ENABLEDS; TwainUiSorterPage shows the driver's interface.
+        /// </summary>
+        protected virtual string showUiFlag { get { return "0"; } }
+
         public TwainDlmSorterPage()
         {
             InitializeComponent();
@@ -177,7 +182,7 @@ namespace CaptureNET.SorterPages
                 string szParams, szStatus = "";
                 // The parameters are the show-UI flag, the modal flag and this window's handle.
                 // Both flags are 0, so the driver's own interface is not shown.
-                szParams = "0,0," + this.Handle.ToString();
+                szParams = showUiFlag + ",0," + this.Handle.ToString();
                 sts = twainToolkit.Send("DG_CONTROL", "DAT_USERINTERFACE", "MSG_ENABLEDS", ref szParams, ref szStatus);
 
                 if (sts == TWAIN.STS.SUCCESS)
