@@ -374,7 +374,8 @@ namespace WebScanCapture
 
         private void HandleConnect()
         {
-            if (isConnected == false)
+            // The accepted client reconnecting keeps its connection id and is accepted again.
+            if (isConnected == false || Context.ConnectionId == GlobalObjects.connID)
             {
                 isConnected = true;
                 GlobalObjects.connID = Context.ConnectionId;

@@ -439,9 +439,11 @@ namespace WebScanCapture_DemoForm
                 scanItemMessage.m_pGrayBackImgBuf = e.m_pGrayBackImgBuf;
 
                 // Combo box entry i and scanItemList[i] must stay at the same position. Both are
-                // appended once per item here and both are cleared together on initialize.
-                AddScanItemCb(scanItemMessage.m_nItemNum.ToString());
+                // appended once per item here and both are cleared together on initialize. The
+                // list comes first, because AddScanItemCb yields to the message loop, where the
+                // next item's handler may run.
                 scanItemList.Add(scanItemMessage);
+                AddScanItemCb(scanItemMessage.m_nItemNum.ToString());
                 // The item is selected only after it has been added to the list. Selecting it
                 // raises SelectedIndexChanged, which reads the list at the same index, so swapping
                 // these lines would read past the end.
