@@ -28,10 +28,16 @@ namespace WebScanCapture
             WebScanCS main = new WebScanCS();
             GlobalObjects.wscMain = main;
 
-            using (WebApp.Start(HubUrl(), app => app.MapSignalR()))
+            using (StartHost(HubUrl()))
             {
                 Application.Run();
             }
+        }
+
+        /// <summary>Starts the web host with the hub at url + "signalr".</summary>
+        internal static IDisposable StartHost(string url)
+        {
+            return WebApp.Start(url, app => app.MapSignalR());
         }
 
         /// <summary>The web host's URL: the "HubUrl" setting, by default what the post-install wizard binds.</summary>
