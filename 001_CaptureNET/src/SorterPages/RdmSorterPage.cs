@@ -458,8 +458,8 @@ namespace CaptureNET.SorterPages
                         }
 
                         //check here for RDM service running
-                        System.ServiceProcess.ServiceController[] services =
-                            System.ServiceProcess.ServiceController.GetServices();
+                        System.ServiceProcess.ServiceController[] services = Environment.OSVersion.Platform != PlatformID.Win32NT
+                            ? new System.ServiceProcess.ServiceController[0] : System.ServiceProcess.ServiceController.GetServices();
                         // If no service with that display name is found, the status stays true and
                         // feeding continues.
                         bool rdmSvcStatus = true;
@@ -763,8 +763,8 @@ namespace CaptureNET.SorterPages
                         }
 
                         //check here for RDM service running
-                        System.ServiceProcess.ServiceController[] services =
-                            System.ServiceProcess.ServiceController.GetServices();
+                        System.ServiceProcess.ServiceController[] services = Environment.OSVersion.Platform != PlatformID.Win32NT
+                            ? new System.ServiceProcess.ServiceController[0] : System.ServiceProcess.ServiceController.GetServices();
                         bool rdmSvcStatus = true;
                         for (int i = 0; i < services.Length; ++i)
                         {
@@ -1052,8 +1052,8 @@ namespace CaptureNET.SorterPages
                         }
 
                         //check here for RDM service running
-                        System.ServiceProcess.ServiceController[] services =
-                            System.ServiceProcess.ServiceController.GetServices();
+                        System.ServiceProcess.ServiceController[] services = Environment.OSVersion.Platform != PlatformID.Win32NT
+                            ? new System.ServiceProcess.ServiceController[0] : System.ServiceProcess.ServiceController.GetServices();
                         bool rdmSvcStatus = true;
                         for (int i = 0; i < services.Length; ++i)
                         {
