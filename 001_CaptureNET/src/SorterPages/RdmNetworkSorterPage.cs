@@ -100,7 +100,8 @@ namespace CaptureNET.SorterPages
             {
                 initMsg = msg;
 
-                urlString = "https://192.168.253.1/SCI/7.0/sci.esp";
+                // The request's URL names the scanner when it is given; the device's own address is the default.
+                urlString = string.IsNullOrEmpty(msg.m_strURL) ? "https://192.168.253.1/SCI/7.0/sci.esp" : msg.m_strURL;
                 rdmUserID = "CaptureNET";
 
                 HttpResponse response = SendHttpRequest("ClaimScanner", "0", "");
@@ -131,7 +132,7 @@ namespace CaptureNET.SorterPages
                 else
                 {
                     //  Failed to claim scanner
-                    HandlePendingError(200, "Error at ClaimScanner().");
+                    HandlePendingError(-200, "Error at ClaimScanner().");
                     isInitializing = false;
                     WscEvents.InitEvent(this, false, "Error at ClaimScanner().");
                 }
@@ -257,7 +258,7 @@ namespace CaptureNET.SorterPages
                 {
                     WscEvents.WriteLog(this, LogCategory.ShutdownSequence, "Received shutdown call.  Calling ReleaseScanner().");
                     HttpResponse response = SendHttpRequest("ReleaseScanner", "", "");
-                    WscEvents.WriteLog(this, LogCategory.ShutdownSequence, "ReleaseScanner() returned.  result=" + response);
+                    WscEvents.WriteLog(this, LogCategory.ShutdownSequence, "ReleaseScanner() returned.  result=" + response.m_strResponseBody);
                     if ((response.m_nStatusCode == 200) && (response.m_strResponseBody.ToUpper() == "SUCCESS"))
                     {
                         WscEvents.ShutdownEvent(this, true, "Shutdown routine complete.");
@@ -366,7 +367,7 @@ namespace CaptureNET.SorterPages
                                 if ((level.IndexOf("[Warning]") > -1) && (code.IndexOf("[Timeout]") > -1))
                                 {
                                     //  Call StartOperation again.  We are working with a new item.
-                                    response = SendHttpRequest("StartOperation", "2", GetStartOpXML());
+                                    response = SendHttpRequest("StartOperation", "3", GetStartOpXML());
                                     WscEvents.WriteLog(this, LogCategory.FeedSequence, "Operation complete.  StartOperation() response code=" + response.m_nStatusCode.ToString());
                                 }
                                 else
@@ -971,10 +972,10 @@ namespace CaptureNET.SorterPages
             {
                 // Non-success HTTP replies arrive as a WebException. Their status and description
                 // are copied so callers see the real code, and the body holds the exception
-                // message instead of the device's text.
-                HttpWebResponse httpResp = (HttpWebResponse)e.Response;
-                result.m_nStatusCode = (int)httpResp.StatusCode;
-                result.m_strReasonPhrase = httpResp.StatusDescription;
+                // message instead of the device's text. Without a reply (no connection) it is 599.
+                HttpWebResponse httpResp = e.Response as HttpWebResponse;
+                result.m_nStatusCode = httpResp != null ? (int)httpResp.StatusCode : 599;
+                result.m_strReasonPhrase = httpResp != null ? httpResp.StatusDescription : e.Status.ToString();
                 result.m_strResponseBody = e.Message;
             }
             catch (Exception e)
@@ -995,6 +996,10 @@ namespace CaptureNET.SorterPages
 
         private void HandlePendingError(int nErr, string strErr)
         {
+            WscEvents.WriteLog(this, LogCategory.Error, "Error received. nErr=" + nErr.ToString() + "; strErr=" + strErr);
+            errorString = strErr;
+            WscEvents.ErrorEvent(this, (int)ConvertErrorCode(nErr), strErr);
+            errorString = "";
         }
 
         /// <summary>
