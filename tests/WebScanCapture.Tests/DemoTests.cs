@@ -124,8 +124,9 @@ namespace WebScanCapture.Tests
                 poster.BeginInvoke((MethodInvoker)delegate { AnswerFolderDialog(poster, folder); });
                 return;
             }
-            Console.WriteLine(string.Join(",", dialog.Controls.Cast<Control>().Select(c => c.GetType().FullName + ":" + c.Text)));
-            dialog.Close();
+            var owner = (FolderBrowserDialog)dialog.GetType().GetField("owner", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(dialog);
+            owner.SelectedPath = folder;
+            dialog.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
         }
     }
 }
