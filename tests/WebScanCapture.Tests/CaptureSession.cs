@@ -119,6 +119,21 @@ namespace WebScanCapture.Tests
             return e.GetType().Name + "{" + string.Join(",", fields) + "}";
         }
 
+        /// <summary>
+        /// Removes every WscEvents handler of a host object (a form) that is done, as its process
+        /// would by exiting, so that it does not answer the next test's events.
+        /// </summary>
+        public static void Detach(object host)
+        {
+            foreach (var field in typeof(WscEvents).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic))
+            {
+                var handlers = field.GetValue(null) as Delegate;
+                if (handlers == null) continue;
+                foreach (Delegate handler in handlers.GetInvocationList().Where(d => d.Target == host))
+                    field.SetValue(null, Delegate.Remove((Delegate)field.GetValue(null), handler));
+            }
+        }
+
         public static InitReqMessage Message(int scannerType, long seqStart = 1000, long increment = 1)
         {
             return new InitReqMessage { m_scannerType = scannerType, m_seqStart = seqStart, m_nSequenceIncrement = increment };

@@ -59,6 +59,7 @@ namespace WebScanCapture.Tests
             finally
             {
                 UiThread.Invoke(() => form.Close());
+                CaptureSession.Detach(form);
             }
         }
 
@@ -103,6 +104,7 @@ namespace WebScanCapture.Tests
             finally
             {
                 UiThread.Invoke(() => form.Close());
+                CaptureSession.Detach(form);
             }
         }
 

@@ -168,6 +168,7 @@ namespace WebScanCapture.Tests
             // The client went away with the scanner initialized: the hub shuts it down.
             for (int i = 0; i < 100 && main.cNetMain.instanceInitialized; i++) System.Threading.Thread.Sleep(100);
             Assert.False(main.cNetMain.instanceInitialized);
+            CaptureSession.Detach(main);
             string entries = File.ReadAllText(log);
             Assert.Contains("InitScan()", entries);
             Assert.Contains("Disconnect detected", entries);
