@@ -341,6 +341,41 @@ namespace CaptureNET.SorterPages
             }
         }
 
+        private void TwainDlmSorterPage_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            try
+            {
+                isClosing = true;
+                // The driver is closed before Cleanup so the session ends in order; twainToolkit
+                // is then set to null so a second close does no more.
+                if (tkOpenBool)
+                {
+                    twainToolkit.CloseDriver();
+                }
+                if (twainToolkit != null)
+                {
+                    twainToolkit.Cleanup();
+                    twainToolkit = null;
+                }
+                // A host-requested shutdown is acknowledged. Any other close clears the shared
+                // feeding and initialized flags so the host sees the instance as gone.
+                if (shutdownCalled)
+                {
+                    WscEvents.ShutdownEvent(this, true, "Shutdown routine completed successfully.");
+                    shutdownCalled = false;
+                }
+                else
+                {
+                    WscEvents.isFeedingBool = false;
+                    WscEvents.instanceInitializedBool = false;
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Exception at FormClosing: " + ex.Message);
+            }
+        }
+
         #region Windows Form Designer generated code
 
         /// <summary>
@@ -349,6 +384,7 @@ namespace CaptureNET.SorterPages
         /// </summary>
         private void InitializeComponent()
         {
+            this.FormClosing += new FormClosingEventHandler(TwainDlmSorterPage_FormClosing);
         }
         #endregion
     }
