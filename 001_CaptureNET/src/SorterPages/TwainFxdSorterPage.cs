@@ -345,7 +345,7 @@ namespace CaptureNET.SorterPages
                                                                                                 break;
                                                                                             }
                                                                                         default:
-                                                                                            MessageBox.Show("Could not set the indicator capability. sts=" + sts.ToString() + " -- szStatus=" + szStatus);
+                                                                                            MessageBox.Show("Could not get the duplex capability. sts=" + sts.ToString() + " -- szStatus=" + szStatus);
                                                                                             openCloseButton.Text = "Open";
                                                                                             setDefaultButton.Enabled = false;
                                                                                             settingsButton.Enabled = false;
