@@ -2,6 +2,8 @@
 // together with the TWAIN data source it drives. This is a stand-in, not the toolkit: it holds only
 // the members the TWAIN sorter pages call. Its one source is a duplex check scanner whose feeder
 // holds the checks of the stand-in input folder (StubItems.cs); each MSG_ENABLEDS feeds them all.
+// The bitmaps carry the set resolution; pixel type and bit depth are kept and reported, and the
+// pictures keep their own colours.
 using System;
 using System.Collections.Generic;
 using System.Drawing;

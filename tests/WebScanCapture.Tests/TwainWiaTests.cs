@@ -1,0 +1,164 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using CaptureNET;
+using Xunit;
+
+namespace WebScanCapture.Tests
+{
+    public class TwainWiaTests
+    {
+        [Fact]
+        public void TwainDlmScansTheChecksInPairsAndShutsDownSoASecondSessionStarts()
+        {
+            using (var s = new CaptureSession())
+            {
+                var msg = CaptureSession.Message(14, 300, 3);
+                SessionResult result = s.RunSession(msg, 3);
+                Assert.Equal(new[] { "Stand-in Devices", "TWAIN Check Scanner", "TWS-0001", "2.4" },
+                    new[] { result.Info.m_strMake, result.Info.m_nModelNum, result.Info.m_strSerialNum, result.Info.m_strApiVersion });
+                AssertItemsShowTheChecks(result.Items.ToArray(), msg);
+            }
+        }
+
+        [Fact]
+        public void TwainUiScansWhenTheSourcesOwnDialogIsUsed()
+        {
+            using (var s = new CaptureSession())
+            {
+                var msg = CaptureSession.Message(13);
+                WhenReady(() => Application.OpenForms.Cast<Form>().Any(f => f.Text == "TWAIN Check Scanner"), () =>
+                    ((Button)Application.OpenForms.Cast<Form>().First(f => f.Text == "TWAIN Check Scanner").Controls["scanButton"]).PerformClick());
+                SessionResult result = s.RunSession(msg, 3);
+                AssertItemsShowTheChecks(result.Items.ToArray(), msg);
+            }
+        }
+
+        [Fact]
+        public void TwainFxdScansOneDuplexItemThroughItsWindow()
+        {
+            using (var s = new CaptureSession())
+            {
+                var msg = CaptureSession.Message(15, 700, 7);
+                s.Call(n => n.InitializeScanner(msg));
+                Assert.True(s.Next<InitializeCompleteEventArgs>().m_bSuccess);
+                Form page = UiThread.Invoke(() => Application.OpenForms.Cast<Form>().Last());
+                var devices = (ComboBox)CaptureNetTests.Control(page, "twainDevicesComboBox");
+                UiThread.Invoke(() => devices.SelectedIndex = 0);
+                UiThread.Invoke(() => ((Button)CaptureNetTests.Control(page, "openCloseButton")).PerformClick());
+                s.Next<ScannerInfoReadyEventArgs>();
+
+                s.Call(n => n.GetScannerInfo());
+                var info = s.Next<ScannerInfoReadyEventArgs>();
+                Assert.Equal(new[] { "Stand-in Devices", "TWAIN Check Scanner", "TWS-0001" }, new[] { info.m_strMake, info.m_nModelNum, info.m_strSerialNum });
+                s.Call(n => n.StartCapture());
+                Assert.True(s.Next<StartScanCompleteEventArgs>().m_bSuccess);
+
+                var scan = (Button)CaptureNetTests.Control(page, "scanButton");
+                var crop = CaptureNetTests.Control(page, "cropImageControl1");
+                UiThread.Invoke(() => ((ComboBox)CaptureNetTests.Control(page, "capModeComboBox")).SelectedIndex = 1);
+                UiThread.Invoke(() => scan.PerformClick());
+                WhenReady(() => ((Bitmap[])page.GetType().GetField("duplexImgArray", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(page))[1] != null, () =>
+                {
+                    LibsTests.Handler(crop, "ciToolStripDoneButton_Click", EventArgs.Empty);
+                    LibsTests.Handler(crop, "ciToolStripDoneButton_Click", EventArgs.Empty);
+                    scan.PerformClick();
+                });
+                AssertItemsShowTheChecks(new[] { s.Next<ScanItemReadyEventArgs>() }, msg);
+                Assert.True(UiThread.Invoke(() => page.IsDisposed));
+
+                s.Call(n => n.StopCapture());
+                Assert.True(s.Next<StopScanCompleteEventArgs>().m_bSuccess);
+                s.Call(n => n.ShutDownScanner());
+                Assert.True(s.Next<ShutdownCompleteEventArgs>().m_bSuccess);
+                s.Call(n => n.InitializeScanner(msg));
+                Assert.True(s.Next<InitializeCompleteEventArgs>().m_bSuccess);
+            }
+        }
+
+        [Fact]
+        public void WiaScansTheFrontAndBackAtTheChosenSizeThroughItsWindow()
+        {
+            using (var s = new CaptureSession())
+            {
+                var msg = CaptureSession.Message(19, 40, 2);
+                WhenReady(() => s.Events.OfType<StartScanCompleteEventArgs>().Any(), () =>
+                {
+                    Form page = Application.OpenForms.Cast<Form>().Last();
+                    var scan = (Button)CaptureNetTests.Control(page, "scanButton");
+                    var crop = CaptureNetTests.Control(page, "cropImageControl1");
+                    ((Button)CaptureNetTests.Control(page, "openCloseButton")).PerformClick();
+                    ((ComboBox)CaptureNetTests.Control(page, "scanSizeComboBox")).SelectedIndex = 1;
+                    scan.PerformClick();
+                    LibsTests.Handler(crop, "ciToolStripDoneButton_Click", EventArgs.Empty);
+                    scan.PerformClick();
+                    LibsTests.Handler(crop, "ciToolStripDoneButton_Click", EventArgs.Empty);
+                    scan.PerformClick();
+                });
+                SessionResult result = s.RunSession(msg, 1);
+                Assert.Equal(new[] { "Stand-in Devices", "WIA Check Scanner", "2.0" },
+                    new[] { result.Info.m_strMake, result.Info.m_nModelNum, result.Info.m_strApiVersion });
+                ScanItemReadyEventArgs item = result.Items[0];
+                // Business check, landscape: 8 x 3 whole inches at 200 dpi.
+                using (var front = new Bitmap(new MemoryStream(item.m_pBWFrontImgBuf)))
+                {
+                    Assert.Equal(new Size(1600, 600), front.Size);
+                }
+                item.m_pBWFrontImgBuf = Scaled(item.m_pBWFrontImgBuf, Path.Combine(CaptureSession.Items, "check1.front.png"));
+                item.m_pBWBackImgBuf = Scaled(item.m_pBWBackImgBuf, Path.Combine(CaptureSession.Items, "check1.back.png"));
+                AssertItemsShowTheChecks(new[] { item }, msg);
+            }
+        }
+
+        /// <summary>
+        /// The items are the folder's first checks in order, numbered start + n * increment, with
+        /// their pictures; these pages report no MICR line.
+        /// </summary>
+        static void AssertItemsShowTheChecks(ScanItemReadyEventArgs[] items, InitReqMessage msg)
+        {
+            string[] checks = Directory.GetFiles(CaptureSession.Items, "*.micr").OrderBy(f => f, StringComparer.Ordinal).ToArray();
+            for (int i = 0; i < items.Length; i++)
+            {
+                string name = checks[i].Substring(0, checks[i].Length - ".micr".Length);
+                Assert.Equal("", items[i].m_strMicrLine);
+                Assert.Equal(msg.m_seqStart + (i + 1) * msg.m_nSequenceIncrement, items[i].m_nSequenceNum);
+                CaptureSession.AssertPicture(name + ".front.png", items[i].m_pBWFrontImgBuf);
+                CaptureSession.AssertPicture(name + ".back.png", items[i].m_pBWBackImgBuf);
+            }
+        }
+
+        /// <summary>Runs the action on the UI thread once the condition, checked there, holds.</summary>
+        static void WhenReady(Func<bool> ready, Action action)
+        {
+            UiThread.Invoke(() =>
+            {
+                var timer = new Timer { Interval = 50 };
+                timer.Tick += delegate
+                {
+                    if (ready())
+                    {
+                        timer.Dispose();
+                        action();
+                    }
+                };
+                timer.Start();
+            });
+        }
+
+        /// <summary>The encoded image scaled to the picture's size, as PNG.</summary>
+        static byte[] Scaled(byte[] encoded, string pictureFile)
+        {
+            using (var picture = new Bitmap(pictureFile))
+            using (var image = new Bitmap(new MemoryStream(encoded)))
+            using (var scaled = new Bitmap(image, picture.Size))
+            using (var ms = new MemoryStream())
+            {
+                scaled.Save(ms, ImageFormat.Png);
+                return ms.ToArray();
+            }
+        }
+    }
+}
