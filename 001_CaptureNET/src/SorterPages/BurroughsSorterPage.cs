@@ -24,7 +24,7 @@ namespace CaptureNET.SorterPages
         /// Last device item id seen and the sequence offset built up from id rollovers. StartScan
         /// resets neither, so both carry over between scans.
         /// </summary>
-        private int _previousItemNum = 100;
+        private int _previousItemNum = 0;
         private int _sequenceResetHolder;
         private String errorString;
         private InitReqMessage initMsg;

@@ -220,9 +220,9 @@ namespace CaptureNET.SorterPages
         #region Events
         private void BurroughsSorterPage_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // A handle size of zero is taken to mean no handle was opened, so there is nothing to
-            // close.
-            if(m_dph.Size != 0)
+            // No handle (initialize failed before opening one) or a handle size of zero means there is
+            // nothing to close.
+            if(m_dph != null && m_dph.Size != 0)
                 SmartSourceAPI.DPCloseHandle(m_dph); // Release handle
         }
 
