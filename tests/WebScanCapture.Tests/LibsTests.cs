@@ -33,6 +33,11 @@ namespace WebScanCapture.Tests
         [Fact]
         public void CropImageControlReturnsTheCroppedImageOnDone()
         {
+            UiThread.Invoke(CropAndConfirm);
+        }
+
+        static void CropAndConfirm()
+        {
             var control = new CropImageControl.CropImageControl { Width = 300, Height = 300 };
             Image done = null;
             control.ImageDone += (s, e) => done = e.endImg;
