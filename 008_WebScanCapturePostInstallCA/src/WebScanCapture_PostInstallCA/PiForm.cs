@@ -2571,11 +2571,13 @@ namespace WebScanCapture_PostInstallCA
                     StringBuilder sb = new StringBuilder();
 
                     // ReadToEnd returns only when netsh closes its output, so the loop body
-                    // normally runs once and collects the full text.
+                    // normally runs once and collects the full text; the read after the loop
+                    // collects it when netsh has exited before the loop first tests HasExited.
                     while (!NetShProcess.HasExited)
                     {
                         sb.Append(NetShProcess.StandardOutput.ReadToEnd());
                     }
+                    sb.Append(NetShProcess.StandardOutput.ReadToEnd());
 
                     string result = sb.ToString();
 
@@ -2750,6 +2752,7 @@ namespace WebScanCapture_PostInstallCA
                 {
                     sb.Append(NetShProcess.StandardOutput.ReadToEnd());
                 }
+                sb.Append(NetShProcess.StandardOutput.ReadToEnd());
 
                 string result = sb.ToString();
 
@@ -2992,7 +2995,7 @@ namespace WebScanCapture_PostInstallCA
                 string shortcutPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) +
                                         "\\Microsoft\\Windows\\Start Menu\\Programs\\WebScan\\WebScan (Admin).lnk";
 
-                if (!File.Exists(shortcutPath))
+                if (File.Exists(shortcutPath))
                     File.Delete(shortcutPath);
 
                 IWshRuntimeLibrary.WshShell shell = new IWshRuntimeLibrary.WshShell();
@@ -3693,6 +3696,7 @@ namespace WebScanCapture_PostInstallCA
             {
                 sb.Append(NetShProcess.StandardOutput.ReadToEnd());
             }
+            sb.Append(NetShProcess.StandardOutput.ReadToEnd());
 
             string result = sb.ToString();
 
@@ -3802,6 +3806,7 @@ namespace WebScanCapture_PostInstallCA
             {
                 sb.Append(NetShProcess.StandardOutput.ReadToEnd());
             }
+            sb.Append(NetShProcess.StandardOutput.ReadToEnd());
 
             string result = sb.ToString();
         }
@@ -3852,6 +3857,19 @@ namespace WebScanCapture_PostInstallCA
             public string ipString;
             public string portString;
             public string thmbString;
+        }
+
+        /// <summary>
+        /// The form's Image.FromFile calls resolve here. GDI+ opens the file itself, where
+        /// MONO_IOMAP does not map the backslashes of rootDir + "\\img\\...", so they become the
+        /// platform's separator first (no change on Windows).
+        /// </summary>
+        private static class Image
+        {
+            public static System.Drawing.Image FromFile(string filename)
+            {
+                return System.Drawing.Image.FromFile(filename.Replace('\\', Path.DirectorySeparatorChar));
+            }
         }
         #endregion
     }
