@@ -42,9 +42,8 @@ namespace WebScanCapture.Tests
 
             Assert.Contains("Quiet install detected.", log);
             Assert.Contains("Starting WebScan.", log);
-            // Until WebScanCapture.exe is built into bin/, only the attempt can be seen.
-            if (File.Exists(Path.Combine(Bin, "WebScanCapture.exe")))
-                Assert.DoesNotContain("StartWebScan Exception", log);
+            Assert.DoesNotContain("StartWebScan Exception", log);
+            Assert.True(webScanRan, "WebScanCapture.exe was not running");
         }
 
         [Fact]
@@ -69,28 +68,32 @@ namespace WebScanCapture.Tests
         public void PageOneAcceptsOnlyAbsoluteHttpHttpsOrFileUrls()
         {
             var rm = new ResourceManager("WebScanCapture_PostInstallCA.Resources.Strings", typeof(PiForm).Assembly);
-            using (var form = new PiForm())
+            // On the suite's UI thread: under Mono, a form made on a test thread stalls the CaptureNET tests' events.
+            UiThread.Invoke(() =>
             {
-                var errors = Field<ErrorProvider>(form, "errorProvider1");
-                var domains = Field<ListBox>(form, "remoteDomainListBox");
-
-                foreach (string bad in new[] { "example.test", "ftp://example.test/" })
+                using (var form = new PiForm())
                 {
-                    Field<TextBox>(form, "remoteDomainTextBox").Text = bad;
+                    var errors = Field<ErrorProvider>(form, "errorProvider1");
+                    var domains = Field<ListBox>(form, "remoteDomainListBox");
+
+                    foreach (string bad in new[] { "example.test", "ftp://example.test/" })
+                    {
+                        Field<TextBox>(form, "remoteDomainTextBox").Text = bad;
+                        LibsTests.Handler(form, "addDomainButton_Click", EventArgs.Empty);
+                        Assert.Equal(rm.GetString("addDomainValidUrlEx"), errors.GetError(Field<Label>(form, "remoteDomainLabel")));
+                    }
+                    Assert.Empty(domains.Items);
+
+                    Field<TextBox>(form, "remoteDomainTextBox").Text = "https://example.test";
                     LibsTests.Handler(form, "addDomainButton_Click", EventArgs.Empty);
-                    Assert.Equal(rm.GetString("addDomainValidUrlEx"), errors.GetError(Field<Label>(form, "remoteDomainLabel")));
+                    Assert.Equal("", errors.GetError(Field<Label>(form, "remoteDomainLabel")));
+                    Assert.Equal("https://example.test", domains.Items[0]);
+
+                    Field<TextBox>(form, "updateUrlTextBox").Text = "updates";
+                    LibsTests.Handler(form, "nextButton_Click", EventArgs.Empty);
+                    Assert.Equal(rm.GetString("nextClickUrlEx"), errors.GetError(Field<Label>(form, "updateUrlLabel")));
                 }
-                Assert.Empty(domains.Items);
-
-                Field<TextBox>(form, "remoteDomainTextBox").Text = "https://example.test";
-                LibsTests.Handler(form, "addDomainButton_Click", EventArgs.Empty);
-                Assert.Equal("", errors.GetError(Field<Label>(form, "remoteDomainLabel")));
-                Assert.Equal("https://example.test", domains.Items[0]);
-
-                Field<TextBox>(form, "updateUrlTextBox").Text = "updates";
-                LibsTests.Handler(form, "nextButton_Click", EventArgs.Empty);
-                Assert.Equal(rm.GetString("nextClickUrlEx"), errors.GetError(Field<Label>(form, "updateUrlLabel")));
-            }
+            });
         }
 
         // A first install: no earlier config, bindings or shortcut; quiet and the values come from the answer file.
@@ -107,6 +110,8 @@ namespace WebScanCapture.Tests
                 "<Domains><domain>https://a.example.test</domain><domain>https://b.example.test</domain></Domains></root>");
             return RunWizard("/culture=es", "/sourcedir=" + source);
         }
+
+        static bool webScanRan;
 
         // Starts the wizard as its README does, with the stand-ins first on PATH, and returns what this run logged.
         static string RunWizard(params string[] args)
@@ -125,7 +130,39 @@ namespace WebScanCapture.Tests
                 Assert.True(wizard.WaitForExit(120000), "the wizard did not close");
                 Assert.Equal(0, wizard.ExitCode);
             }
+            webScanRan = StopWebScan();
             return File.ReadAllText(logFile).Substring(logged);
+        }
+
+        // The wizard leaves WebScanCapture running, as after an install; the test stops it again, so that it
+        // holds no port for the tests after it. True if it was still running after two seconds, within which
+        // a start that fails (an assembly not found, the port taken) has ended.
+        static bool StopWebScan()
+        {
+            System.Threading.Thread.Sleep(2000);
+            string exe = Path.Combine(Bin, "WebScanCapture.exe");
+            bool found = false;
+            foreach (string proc in Directory.GetDirectories("/proc"))
+            {
+                int pid;
+                string[] cmdline;
+                try { cmdline = File.ReadAllText(Path.Combine(proc, "cmdline")).Split('\0'); }
+                catch (IOException) { continue; } // not a process, or one that has just ended
+                if (!int.TryParse(Path.GetFileName(proc), out pid) || Array.IndexOf(cmdline, exe) < 1)
+                    continue;
+
+                found = true;
+                try
+                {
+                    using (Process webScan = Process.GetProcessById(pid))
+                    {
+                        webScan.Kill();
+                        webScan.WaitForExit(10000);
+                    }
+                }
+                catch (ArgumentException) { } // it ended meanwhile
+            }
+            return found;
         }
 
         static string Decrypt(string name)

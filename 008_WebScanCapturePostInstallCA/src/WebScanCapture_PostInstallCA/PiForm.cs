@@ -94,7 +94,9 @@ namespace WebScanCapture_PostInstallCA
             {
                 #region Init General Settings
                 rootDir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-                wsExePath = rootDir + "\\WebScanCapture.exe";
+                // Joined with Path.Combine: Mono also starts "<rootDir>\WebScanCapture.exe", but then
+                // takes the folder above rootDir for the program's own folder.
+                wsExePath = Path.Combine(rootDir, "WebScanCapture.exe");
 
                 answerFilePresent = false;
 
