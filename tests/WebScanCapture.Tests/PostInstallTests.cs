@@ -12,12 +12,19 @@ using Xunit;
 
 namespace WebScanCapture.Tests
 {
-    public class PostInstallTests
+    public class PostInstallTests : IDisposable
     {
         static readonly string Root = FindRoot();
         static readonly string Bin = Path.Combine(Root, "bin");
         static readonly string WebScanDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "WELSAVO", "WebScan");
         static readonly string ConfigDir = Path.Combine(WebScanDir, "config");
+
+        // The installation a test made would give the programs of later tests its culture.
+        public void Dispose()
+        {
+            if (Directory.Exists(WebScanDir))
+                Directory.Delete(WebScanDir, true);
+        }
 
         [Fact]
         public void QuietRunWithAnAnswerFileConfiguresTheMachine()
