@@ -1,6 +1,8 @@
 using System;
 using System.Resources;
 using System.IO;
+using System.Security.Cryptography;
+using System.Text;
 using System.Xml;
 
 namespace WebScanCaptureLibs
@@ -39,6 +41,45 @@ namespace WebScanCaptureLibs
             catch (System.Exception)
             {
                 return "en";
+            }
+        }
+
+        /// <summary>
+        /// Reads an encrypted config file that the post-install wizard wrote (update.xml, domain.xml)
+        /// from CommonApplicationData\WELSAVO\WebScan\config: AES with the Keys bytes, or, for an
+        /// older file, with the legacy Keys strings. Null when the file is missing.
+        /// </summary>
+        public static XmlDocument ReadEncryptedConfig(string fileName)
+        {
+            string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "WELSAVO", "WebScan", "config", fileName);
+            if (!File.Exists(path))
+                return null;
+
+            string text;
+            try
+            {
+#pragma warning disable 618
+                text = Decrypt(path, Keys.GetAesKeyByte(), Keys.GetAesVectByte());
+#pragma warning restore 618
+            }
+            catch (CryptographicException)
+            {
+                text = Decrypt(path, Encoding.ASCII.GetBytes(Keys.GetAesKeyString()), Encoding.ASCII.GetBytes(Keys.GetAesVectString()));
+            }
+
+            XmlDocument document = new XmlDocument();
+            document.LoadXml(text);
+            return document;
+        }
+
+        private static string Decrypt(string path, byte[] key, byte[] iv)
+        {
+            using (AesCryptoServiceProvider aes = new AesCryptoServiceProvider { Key = key, IV = iv })
+            using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            using (CryptoStream cs = new CryptoStream(fs, aes.CreateDecryptor(), CryptoStreamMode.Read))
+            using (StreamReader sr = new StreamReader(cs))
+            {
+                return sr.ReadToEnd();
             }
         }
     }

@@ -2,7 +2,11 @@ using System;
 using System.Configuration;
 using System.Globalization;
 using System.Threading;
+using System.Threading.Tasks;
+using System.Web.Cors;
 using System.Windows.Forms;
+using System.Xml;
+using Microsoft.Owin.Cors;
 using Microsoft.Owin.Hosting;
 using Owin;
 using WebScanCaptureLibs;
@@ -34,10 +38,23 @@ namespace WebScanCapture
             }
         }
 
-        /// <summary>Starts the web host with the hub at url + "signalr".</summary>
+        /// <summary>
+        /// Starts the web host with the hub at url + "signalr". Web pages may call it from exactly
+        /// the origins that config\domain.xml lists.
+        /// </summary>
         internal static IDisposable StartHost(string url)
         {
-            return WebApp.Start(url, app => app.MapSignalR());
+            CorsPolicy policy = new CorsPolicy { AllowAnyHeader = true, AllowAnyMethod = true, SupportsCredentials = true };
+            XmlDocument domains = CaptureLibs.ReadEncryptedConfig("domain.xml");
+            if (domains != null)
+            {
+                foreach (XmlNode domain in domains.DocumentElement.SelectNodes("domain"))
+                {
+                    policy.Origins.Add(domain.InnerText.Trim().TrimEnd('/'));
+                }
+            }
+            CorsOptions cors = new CorsOptions { PolicyProvider = new CorsPolicyProvider { PolicyResolver = request => Task.FromResult(policy) } };
+            return WebApp.Start(url, app => { app.UseCors(cors); app.MapSignalR(); });
         }
 
         /// <summary>The web host's URL: the "HubUrl" setting, by default what the post-install wizard binds.</summary>

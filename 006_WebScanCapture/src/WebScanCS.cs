@@ -6,8 +6,10 @@ using System.Net;
 using System.Reflection;
 using System.Security.Principal;
 using System.Windows.Forms;
+using System.Xml;
 using CaptureNET;
 using WebScanCapture.Resources;
+using WebScanCaptureLibs;
 
 namespace WebScanCapture
 {
@@ -224,7 +226,8 @@ namespace WebScanCapture
 
         /// <summary>
         /// Reads the newest version that the update server offers (the text of URL/version.txt) and
-        /// compares it with this program's version.
+        /// compares it with this program's version. The URL is the request's, else config\update.xml's
+        /// UpdateURL; with CheckUpdate N in update.xml no server is asked.
         /// </summary>
         public void CheckRemote(CheckUpdateReqMessage msg)
         {
@@ -232,16 +235,29 @@ namespace WebScanCapture
             item.m_bIsAdmin = new WindowsPrincipal(WindowsIdentity.GetCurrent()).IsInRole(WindowsBuiltInRole.Administrator);
             try
             {
-                updateUrl = msg.m_strURL;
-                Version offered = new Version(Download(updateUrl, "version.txt").Trim());
-                item.m_bUpdateAvail = offered > Assembly.GetExecutingAssembly().GetName().Version;
-                item.m_bSuccess = true;
-                item.m_strCheckUpdateReqStat = item.m_bUpdateAvail ? Strings.updateCheck1 + offered : Strings.updateCheck2;
+                XmlDocument settings = CaptureLibs.ReadEncryptedConfig("update.xml");
+                if (settings != null && settings.DocumentElement["CheckUpdate"].InnerText.Trim() == "N")
+                {
+                    item.m_strCheckUpdateReqStat = Strings.updateCheck6;
+                }
+                else
+                {
+                    updateUrl = msg.m_strURL;
+                    if (string.IsNullOrEmpty(updateUrl) && settings != null)
+                    {
+                        updateUrl = settings.DocumentElement["UpdateURL"].InnerText.Trim();
+                    }
+                    Version offered = new Version(Download(updateUrl, "version.txt").Trim());
+                    item.m_bUpdateAvail = offered > Assembly.GetExecutingAssembly().GetName().Version;
+                    item.m_bSuccess = true;
+                    item.m_strCheckUpdateReqStat = item.m_bUpdateAvail ? Strings.updateCheck1 + offered : Strings.updateCheck2;
+                }
             }
             catch (Exception ex)
             {
                 item.m_strCheckUpdateReqStat = Strings.updateCheck3 + ex.Message;
             }
+            WriteClientUpdateLog(item.m_strCheckUpdateReqStat);
             WebScanServiceHub.CheckRemoteUpdateResp(item);
         }
 
@@ -268,7 +284,43 @@ namespace WebScanCapture
             {
                 item.m_strDownloadUpdateReqStat = Strings.updateCheck5 + ex.Message;
             }
+            WriteClientUpdateLog(item.m_strDownloadUpdateReqStat);
             WebScanServiceHub.DownloadRemoteUpdateResp(item);
+        }
+
+        /// <summary>
+        /// Appends a record to UpdateCheck\UcLog.xml in the form the post-install wizard creates it:
+        /// &lt;record&gt;&lt;dt&gt;MM-dd-yyyy HH:mm:ss&lt;/dt&gt;&lt;msg&gt;...&lt;/msg&gt;&lt;/record&gt;.
+        /// </summary>
+        private void WriteClientUpdateLog(string msg)
+        {
+            lock (logLock)
+            {
+                try
+                {
+                    string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "WELSAVO", "WebScan", "UpdateCheck");
+                    string file = Path.Combine(folder, "UcLog.xml");
+                    XmlDocument log = new XmlDocument();
+                    if (File.Exists(file))
+                    {
+                        log.Load(file);
+                    }
+                    else
+                    {
+                        Directory.CreateDirectory(folder);
+                        log.AppendChild(log.CreateElement("root"));
+                    }
+                    XmlElement record = log.CreateElement("record");
+                    record.AppendChild(log.CreateElement("dt")).InnerText = DateTime.Now.ToString("MM-dd-yyyy HH:mm:ss");
+                    record.AppendChild(log.CreateElement("msg")).InnerText = msg;
+                    log.DocumentElement.AppendChild(record);
+                    log.Save(file);
+                }
+                catch (Exception ex)
+                {
+                    WriteLogEntry(DateTime.Now, Strings.writeClientUpdateLogEx1 + ex.Message, LogCategory.Error);
+                }
+            }
         }
 
         private static string Download(string url, string name)

@@ -93,12 +93,37 @@ namespace WebScanCapture.Tests
         }
     }
 
+    /// <summary>
+    /// WebScanCapture as its Program starts it, in this process: the main form on the UI thread and
+    /// the hub's web host. SignalR's global setup ends with a host, so each start begins it anew.
+    /// </summary>
+    internal sealed class WebScanHost : IDisposable
+    {
+        public readonly WebScanCS Main;
+        public readonly string Url = "http://127.0.0.1:" + FileServer.FreePort() + "/";
+        readonly IDisposable host;
+
+        public WebScanHost()
+        {
+            Main = UiThread.Invoke(() => new WebScanCS());
+            GlobalObjects.wscMain = Main;
+            Microsoft.AspNet.SignalR.GlobalHost.DependencyResolver = new Microsoft.AspNet.SignalR.DefaultDependencyResolver();
+            typeof(WebScanServiceHub).GetField("_context", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            host = Program.StartHost(Url);
+        }
+
+        public void Dispose()
+        {
+            host.Dispose();
+            CaptureSession.Detach(Main);
+        }
+    }
+
     public class HubTests
     {
         [Fact]
         public void TheHubServesOneWebClientThroughTheMainForm()
         {
-            string url = "http://127.0.0.1:" + FileServer.FreePort() + "/";
             string updates = Path.Combine(Path.GetTempPath(), "upd-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(updates);
             Version own = typeof(WebScanCS).Assembly.GetName().Version;
@@ -111,13 +136,13 @@ namespace WebScanCapture.Tests
             File.Delete(package);
             Environment.SetEnvironmentVariable("WEBSCAN_STUB_ITEMS", CaptureSession.Items);
 
-            WebScanCS main = UiThread.Invoke(() => new WebScanCS());
-            GlobalObjects.wscMain = main;
             string log;
-            using (Program.StartHost(url))
+            WebScanCS main;
+            using (var host = new WebScanHost())
             using (var server = new FileServer(updates))
-            using (var client = new HubClient(url))
+            using (var client = new HubClient(host.Url))
             {
+                main = host.Main;
                 client.Call("GetWebScanVersion");
                 Assert.Equal(own.Major, (int)client.Next("getWebScanVersionResponse")["m_nMajor"]);
 
@@ -125,7 +150,7 @@ namespace WebScanCapture.Tests
                 Assert.Equal(200, (int)client.Next("captureError")["m_nErr"]);
                 Assert.False((bool)client.Next("initialized")["m_bSuccess"]);
 
-                using (var second = new HubClient(url))
+                using (var second = new HubClient(host.Url))
                 {
                     Assert.Contains("another client", (string)second.Next("connFail"));
                 }
@@ -168,7 +193,6 @@ namespace WebScanCapture.Tests
             // The client went away with the scanner initialized: the hub shuts it down.
             for (int i = 0; i < 100 && main.cNetMain.instanceInitialized; i++) System.Threading.Thread.Sleep(100);
             Assert.False(main.cNetMain.instanceInitialized);
-            CaptureSession.Detach(main);
             string entries = File.ReadAllText(log);
             Assert.Contains("InitScan()", entries);
             Assert.Contains("Disconnect detected", entries);

@@ -104,7 +104,7 @@ namespace WebScanCapture.Tests
         }
 
         // A first install: no earlier config, bindings or shortcut; quiet and the values come from the answer file.
-        static string FreshInstall()
+        internal static string FreshInstall(string updateUrl = "https://updates.example.test/webscan/", string checkUpdate = "Y")
         {
             if (Directory.Exists(WebScanDir))
                 Directory.Delete(WebScanDir, true);
@@ -113,7 +113,7 @@ namespace WebScanCapture.Tests
             string source = Path.Combine(Path.GetTempPath(), "webscan-setup");
             Directory.CreateDirectory(source);
             File.WriteAllText(Path.Combine(source, "WebScanCapture_Setup.xml"),
-                "<root><CheckUpdate>Y</CheckUpdate><UpdateURL>https://updates.example.test/webscan/</UpdateURL><Quiet>Y</Quiet>" +
+                "<root><CheckUpdate>" + checkUpdate + "</CheckUpdate><UpdateURL>" + updateUrl + "</UpdateURL><Quiet>Y</Quiet>" +
                 "<Domains><domain>https://a.example.test</domain><domain>https://b.example.test</domain></Domains></root>");
             return RunWizard("/culture=es", "/sourcedir=" + source);
         }
