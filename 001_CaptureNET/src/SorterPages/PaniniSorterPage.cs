@@ -250,6 +250,7 @@ namespace CaptureNET.SorterPages
                     {
                         HandleAPIError();
                         isShuttingDown = false;
+                        WscEvents.ShutdownEvent(this, false, "Shutdown routine failed.  ShutDown() failed.");
                     }
                 }
 
@@ -300,7 +301,7 @@ namespace CaptureNET.SorterPages
                     // InitializeParameters sets on some of its failures. errorString is then
                     // overwritten; XEventSorterDisconnected raises that new text through InitEvent
                     // after ShutDown.
-                    HandlePendingError(200, errorString);
+                    HandlePendingError(-200, errorString);
                     errorString = "Initialization failed: Could not set parameters.";
                     int lRetVal = VisionAPI.ShutDown(m_lVisionID);
                     if (lRetVal != 1)
@@ -312,7 +313,7 @@ namespace CaptureNET.SorterPages
             }
             catch (Exception exp)
             {
-                HandlePendingError(200, "Initialization failed - Exception at Sorter Connected Callback: " + exp.Message);
+                HandlePendingError(-200, "Initialization failed - Exception at Sorter Connected Callback: " + exp.Message);
                 errorString = "Initialization failed - Exception at Sorter Connected Callback: " + exp.Message;
                 // On an exception, isInitializing stays true so that XEventSorterDisconnected
                 // reports the failure through InitEvent.
@@ -641,10 +642,9 @@ namespace CaptureNET.SorterPages
                 WscEvents.InitEvent(this, false, "Initialization failed: Sorter Exception.");
                 isInitializing = false;
             }
-            // A shutdown failure is reported through InitEvent, not ShutdownEvent.
             if (isShuttingDown)
             {
-                WscEvents.InitEvent(this, false, "Shutdown failed: Sorter Exception.");
+                WscEvents.ShutdownEvent(this, false, "Shutdown failed: Sorter Exception.");
                 isShuttingDown = false;
             }
         }
@@ -1255,9 +1255,8 @@ namespace CaptureNET.SorterPages
 
         /// <summary>
         /// Codes below 2101 are treated as local generic codes (-200..-206) and mapped through
-        /// ConvertErrorCode; any other value below 2101, including the positive 200 passed from the
-        /// connected callback, maps to ET_NULL. Codes of 2101 and above are already device, API or
-        /// USB codes and pass through unchanged.
+        /// ConvertErrorCode; any other value below 2101 maps to ET_NULL. Codes of 2101 and above
+        /// are already device, API or USB codes and pass through unchanged.
         /// </summary>
         private void HandlePendingError(int nErr, string strErr)
         {
