@@ -26,7 +26,6 @@ enum { WMPAR_SORTER_CONNECTED, WMPAR_SORTER_DISCONNECTED, WMPAR_SORTER_NEW_DOCUM
        WMPAR_SET_DOWNSTREAM_OPTIONS, WMPAR_SORTER_SET_ITEM_OUTPUT, WMPAR_IMAGES_READY, WMPAR_DOC_COMPLETED,
        WMPAR_SORTER_EXCEPTION };
 enum { DEVSTATE_BUSY, DEVSTATE_READY };
-#define SORTER_EXCP_DEVICE 1 /* any exception but SORTER_EXCP_FATAL_CAM_CALIBRATION (0) */
 #define DEVICE_VISIONX 1
 #define DEVICE_FEATURE_PRINTER_TYPE 13
 #define DEVICE_PRINTER_SINGLE_LINE 1
@@ -34,7 +33,6 @@ enum { DEVSTATE_BUSY, DEVSTATE_READY };
 #define API_ERR_OCR_NOT_ENABLED 6
 #define API_ERR_INVALID_DEV_ID 10
 #define API_ERR_INVALID_STATE 13
-#define DEVICE_ERR_FEEDER_EMPTY 30
 
 /* The device's identity: a VisionX with a single-line ink-jet printer and no OCR engine. */
 #define SERIAL "VX0000001"
@@ -67,7 +65,7 @@ static pthread_mutex_t mu = PTHREAD_MUTEX_INITIALIZER;
 static pthread_cond_t freed = PTHREAD_COND_INITIALIZER; /* a slot freed, a pocket set or a stop */
 static Slot *slots;
 static struct {
-    uint32_t id, lastId, doc, pocketed, apiErr, devErr;
+    uint32_t id, lastId, doc, pocketed, apiErr;
     intptr_t hwnd; int32_t msg;
     int online, feeding, stop, worker;
     char reject, last[256];
@@ -231,12 +229,7 @@ static void *feed(void *arg)
         deliver(mono.post, WMPAR_IMAGES_READY, (intptr_t)&s->is);
         deliver(mono.post, WMPAR_DOC_COMPLETED, doc);
     }
-    pthread_mutex_lock(&mu);
-    int empty = !dev.stop;
-    if (empty) { dev.doc++; dev.devErr = DEVICE_ERR_FEEDER_EMPTY; }
-    dev.feeding = 0;
-    pthread_mutex_unlock(&mu);
-    if (empty) deliver(mono.post, WMPAR_SORTER_EXCEPTION, SORTER_EXCP_DEVICE);
+    /* The feeder is empty: the device keeps feeding mode, waiting for documents, until StopFeeding. */
     mono.detach(thread);
     free(f->names);
     free(f);
@@ -259,13 +252,12 @@ static void put(char *buf, long max, const char *s)
     if (buf && max > 0) snprintf(buf, max, "%s", s);
 }
 
-static const char *error_text(uint32_t layer, uint32_t err)
+static const char *error_text(uint32_t err)
 {
     if (!err) return "No error.";
-    if (layer == 0 && err == API_ERR_OCR_NOT_ENABLED) return "OCR engine not enabled.";
-    if (layer == 0 && err == API_ERR_INVALID_DEV_ID) return "Invalid device ID.";
-    if (layer == 0 && err == API_ERR_INVALID_STATE) return "Invalid device state.";
-    if (layer == 1 && err == DEVICE_ERR_FEEDER_EMPTY) return "Feeder empty.";
+    if (err == API_ERR_OCR_NOT_ENABLED) return "OCR engine not enabled.";
+    if (err == API_ERR_INVALID_DEV_ID) return "Invalid device ID.";
+    if (err == API_ERR_INVALID_STATE) return "Invalid device state.";
     return "Error.";
 }
 
@@ -300,7 +292,7 @@ uint32_t StartUp(void *hwnd, int32_t msg)
     dev.hwnd = (intptr_t)hwnd;
     dev.msg = msg;
     dev.online = 0;
-    dev.doc = dev.pocketed = dev.devErr = 0;
+    dev.doc = dev.pocketed = 0;
     dev.last[0] = 0;
     dev.reject = '!';
     pthread_mutex_unlock(&mu);
@@ -355,7 +347,6 @@ int StartFeeding(uint32_t id)
     Feed *f = load_feeder();
     f->domain = mono.domain();
     dev.stop = 0;
-    dev.devErr = 0;
     dev.feeding = 1;
     dev.worker = pthread_create(&dev.thread, NULL, feed, f) == 0;
     if (!dev.worker) { dev.feeding = 0; free(f->names); free(f); dev.apiErr = API_ERR_INVALID_STATE; return 0; }
@@ -411,8 +402,8 @@ int FreeImagesBuffer(ImagesStruct *copy)
 int FreeTrack(uint32_t id, uint8_t pocket) { CHECK_ID(id, API_ERR_INVALID_DEV_ID); return 0; }
 
 int GetApiError(uint32_t *err) { *err = dev.apiErr; return 1; }
-int GetApiErrorString(char *buf, int32_t max) { put(buf, max, error_text(0, dev.apiErr)); return 1; }
-int GetDeviceError(uint32_t id, uint32_t *err) { *err = dev.devErr; return 1; }
-int GetDeviceErrorString(uint32_t id, char *buf, int32_t max) { put(buf, max, error_text(1, dev.devErr)); return 1; }
+int GetApiErrorString(char *buf, int32_t max) { put(buf, max, error_text(dev.apiErr)); return 1; }
+int GetDeviceError(uint32_t id, uint32_t *err) { *err = 0; return 1; }
+int GetDeviceErrorString(uint32_t id, char *buf, int32_t max) { put(buf, max, error_text(0)); return 1; }
 int GetUsbError(uint32_t id, uint32_t *err) { *err = 0; return 1; }
-int GetUsbErrorString(uint32_t id, char *buf, int32_t max) { put(buf, max, error_text(2, 0)); return 1; }
+int GetUsbErrorString(uint32_t id, char *buf, int32_t max) { put(buf, max, error_text(0)); return 1; }
