@@ -24,8 +24,7 @@ namespace WebScanCapture.Tests
                     new[] { result.Info.m_strMake, result.Info.m_nModelNum, result.Info.m_strSerialNum });
                 CaptureSession.AssertItemsAreTheChecks(result.Items, msg);
                 CaptureSession.AssertPicture(System.IO.Path.Combine(CaptureSession.Items, "check1.front.png"), result.Items[0].m_pGrayFrontImgBuf);
-                // The only error a batch may give is the empty feeder (device error 30).
-                Assert.All(s.Events.OfType<ScanErrorEventArgs>(), e => Assert.Equal(2230, e.m_nErr));
+                Assert.Empty(s.Events.OfType<ScanErrorEventArgs>());
             }
         }
 
