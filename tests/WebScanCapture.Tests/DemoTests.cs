@@ -82,7 +82,7 @@ namespace WebScanCapture.Tests
                     start.PerformClick();
                 });
                 WaitFor(() => items.Items.Count == checks.Length, "the items");
-                Assert.Equal("Stop Scan", UiThread.Invoke(() => start.Text));
+                WaitFor(() => start.Text == "Stop Scan", "the running state");
 
                 UiThread.Invoke(() => items.SelectedIndex = 1);
                 Assert.Equal(File.ReadAllText(checks[1]).Trim(), UiThread.Invoke(() => Field<Label>(form, "micrLabel2").Text).Trim());
