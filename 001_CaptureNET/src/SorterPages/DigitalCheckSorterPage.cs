@@ -762,6 +762,7 @@ namespace CaptureNET.SorterPages
             catch (Exception e)
             {
                 HandlePendingError(E_GEN_INITIALIZE, "Error setting BUIC Parameters: " + e.Message);
+                WscEvents.InitEvent(this, false, "Error setting BUIC Parameters: " + e.Message);
 
                 nResult = -E_GEN_INITIALIZE;
             }
@@ -1001,6 +1002,11 @@ namespace CaptureNET.SorterPages
                     WscEvents.WriteLog(this, LogCategory.InitSequence, "CFG_RO_FRANKER_INSTALLED=" + nResult.ToString());
 
                     nResult = DCCAPI.BUICSetParam(DCCAPI.CFG_FRANK_MODE, FRANK_BATCH);
+                }
+                if (nResult < 0)
+                {
+                    HandlePendingError(nResult, "InitializeParameters error: nResult=" + nResult.ToString());
+                    WscEvents.InitEvent(this, false, "InitializeParameters error: nResult=" + nResult.ToString());
                 }
                 return nResult;
             }
