@@ -991,6 +991,17 @@ namespace CaptureNET.SorterPages
 					}
 				}
 
+				// A stop that came while the feed ended on an error is answered here, unless it came
+				// from Shutdown, which answers with its own ShutdownEvent.
+				if(stopScanCalled)
+				{
+					stopScanCalled = false;
+					if(!sdWhileFeeding)
+					{
+						WscEvents.StopScanEvent(this, true, "Stop Scan routine complete.  Feed stopped...");
+					}
+				}
+
 				WscEvents.WriteLog(this, LogCategory.StopFeedSequence, "FeedLoop terminating.");
 				isFeeding = false;
 
