@@ -64,7 +64,7 @@ extern int GdipGetImageHeight(void *image, uint32_t *height);
 extern int GdipBitmapGetPixel(void *bitmap, int32_t x, int32_t y, uint32_t *argb);
 extern int GdipDisposeImage(void *image);
 
-enum { EV_POWER_UP, EV_READY, EV_FLOW, EV_IDLE, EV_POWER_DOWN, EV_QUIT };
+enum { EV_POWER_UP, EV_READY, EV_FLOW, EV_STOPPED, EV_IDLE, EV_POWER_DOWN, EV_QUIT };
 enum { IMG_BW_FRONT, IMG_BW_REAR, IMG_GRAY_FRONT, IMG_GRAY_REAR };
 #define QUEUE_LEN 16
 
@@ -183,6 +183,9 @@ static void *worker(void *unused)
             break;
         case EV_FLOW:
             feed();
+            break;
+        case EV_STOPPED:
+            fire(dp.cbs.flowStopped);
             break;
         case EV_IDLE:
             fire(dp.cbs.idle);
@@ -544,14 +547,17 @@ int32_t DPFlowStart(DocProcHandle *h, int32_t value)
     return 0;
 }
 
-/* The flow stops after the document in the track; flowStopped follows. */
+/* The flow stops after the document in the track; flowStopped follows, also when the flow had already stopped. */
 int32_t DPFlowStop(DocProcHandle *h)
 {
     CHECKED(h);
     pthread_mutex_lock(&lock);
-    if (dp.flowing)
+    int flowing = dp.flowing;
+    if (flowing)
         dp.stopRequested = 1;
     pthread_mutex_unlock(&lock);
+    if (!flowing)
+        post(EV_STOPPED);
     return 0;
 }
 
