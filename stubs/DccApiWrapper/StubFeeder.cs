@@ -1,5 +1,5 @@
-// Stand-in helper, compiled into the DccApiWrapper and ScanCRNet stand-ins (no vendor code): it reads the
-// checks of the stand-in input folder and turns their pictures into the image formats those SDKs hand out.
+// Stand-in helper (no vendor code), compiled into the managed scanner stand-ins: it reads the checks of the
+// stand-in input folder and turns their pictures into the image formats those SDKs hand out.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -57,6 +57,12 @@ namespace StubScanner
                 });
             }
             return checks;
+        }
+
+        /// <summary>A picture as a Bitmap that holds no lock on its file and lives as long as the caller keeps it.</summary>
+        public static Bitmap Picture(string file)
+        {
+            return new Bitmap(new MemoryStream(File.ReadAllBytes(file)));
         }
 
         /// <summary>

@@ -232,11 +232,7 @@ namespace RDM.Sci
 
         static Queue<string> LoadHopper()
         {
-            string folder = Environment.GetEnvironmentVariable("WEBSCAN_STUB_ITEMS");
-            if (string.IsNullOrEmpty(folder))
-            {
-                folder = Path.Combine(Path.GetDirectoryName(typeof(CRdmSci).Assembly.Location), "..", "stubs", "items");
-            }
+            string folder = StubScanner.StubFeeder.Folder();
             if (!Directory.Exists(folder)) return new Queue<string>();
             return new Queue<string>(Directory.GetFiles(folder, "*.micr")
                 .Select(f => Path.Combine(folder, Path.GetFileNameWithoutExtension(f)))

@@ -1,16 +1,17 @@
 // Stand-in for the TWAIN Working Group's C# toolkit (TWAINWorkingGroup, TWAINWorkingGroupToolkit)
 // together with the TWAIN data source it drives. This is a stand-in, not the toolkit: it holds only
 // the members the TWAIN sorter pages call. Its one source is a duplex check scanner whose feeder
-// holds the checks of the stand-in input folder (StubItems.cs); each MSG_ENABLEDS feeds them all.
+// holds the checks of the stand-in input folder (StubFeeder.cs); each MSG_ENABLEDS feeds them all.
 // The bitmaps carry the set resolution; pixel type and bit depth are kept and reported, and the
 // pictures keep their own colours.
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
-using StubDevice;
+using StubScanner;
 
 namespace TWAINWorkingGroup
 {
@@ -169,7 +170,7 @@ namespace TWAINWorkingGroupToolkit
                             return TWAIN.STS.SEQERROR;
                         }
                         // The feeder is filled from the input folder when the feed starts.
-                        List<StubCheck> checks = StubItems.Load();
+                        List<StubCheck> checks = StubFeeder.Load().ToList();
                         if (checks.Count == 0)
                         {
                             a_szStatus = "The feeder is empty.";
@@ -290,7 +291,7 @@ namespace TWAINWorkingGroupToolkit
                         {
                             return;
                         }
-                        Bitmap bitmap = StubItems.Picture(file);
+                        Bitmap bitmap = StubFeeder.Picture(file);
                         bitmap.SetResolution(xres, yres);
                         if (reportImage(null, "DG_IMAGE", "DAT_IMAGEMEMXFER", "MSG_GET", TWAIN.STS.SUCCESS, bitmap, null, null, null, 0) == MSG.RESET)
                         {

@@ -1,16 +1,17 @@
 // Stand-in for Windows Image Acquisition's automation layer (COM, namespace WIA) and the scanner
 // behind it. This is a stand-in, not the Windows library: it holds only the members
 // WiaFxdSorterPage calls. Its one device is a duplex check scanner whose feeder holds the checks of
-// the stand-in input folder (StubItems.cs); a transfer scans the side that Document Handling
+// the stand-in input folder (StubFeeder.cs); a transfer scans the side that Document Handling
 // Select names, of the check in the scanner, scaled to the item's extent at its resolution.
 using System;
+using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Runtime.InteropServices;
-using StubDevice;
+using StubScanner;
 
 namespace WIA
 {
@@ -174,7 +175,7 @@ namespace WIA
                 {
                     if (feeder == null)
                     {
-                        feeder = StubItems.Load();
+                        feeder = StubFeeder.Load().ToList();
                         nextCheck = 0;
                     }
                     if (nextCheck >= feeder.Count)
@@ -189,7 +190,7 @@ namespace WIA
                 backScanned |= !front;
             }
 
-            using (Bitmap picture = StubItems.Picture(front ? inScanner.FrontFile : inScanner.BackFile))
+            using (Bitmap picture = StubFeeder.Picture(front ? inScanner.FrontFile : inScanner.BackFile))
             using (Bitmap scan = new Bitmap(width, height))
             using (MemoryStream ms = new MemoryStream())
             {

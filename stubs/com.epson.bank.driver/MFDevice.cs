@@ -122,11 +122,7 @@ namespace com.epson.bank.driver
         /// <summary>Starts feeding the hopper on its own thread and returns at once.</summary>
         public ErrorCode SCNMICRFunctionContinuously(FunctionType function)
         {
-            string dir = Environment.GetEnvironmentVariable("WEBSCAN_STUB_ITEMS");
-            if (string.IsNullOrEmpty(dir))
-            {
-                dir = Path.Combine(Path.GetDirectoryName(typeof(MFDevice).Assembly.Location), "..", "stubs", "items");
-            }
+            string dir = StubScanner.StubFeeder.Folder();
             string[] checks = Directory.Exists(dir) ? Directory.GetFiles(dir, "*.micr").OrderBy(f => f, StringComparer.Ordinal).ToArray() : new string[0];
             lock (sync)
             {
