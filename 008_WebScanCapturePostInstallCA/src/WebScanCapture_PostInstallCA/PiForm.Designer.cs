@@ -478,7 +478,7 @@ namespace WebScanCapture_PostInstallCA
             this.okButton.Location = new System.Drawing.Point(370, 313);
             this.okButton.Margin = new System.Windows.Forms.Padding(2);
             this.okButton.Name = "okButton";
-            this.okButton.Size = new System.Drawing.Size(56, 19);
+            this.okButton.Size = new System.Drawing.Size(56, 23);
             this.okButton.TabIndex = 5;
             this.okButton.Text = "O&K";
             this.okButton.UseVisualStyleBackColor = true;
@@ -594,7 +594,7 @@ namespace WebScanCapture_PostInstallCA
             this.nextButton.Location = new System.Drawing.Point(267, 346);
             this.nextButton.Margin = new System.Windows.Forms.Padding(2);
             this.nextButton.Name = "nextButton";
-            this.nextButton.Size = new System.Drawing.Size(56, 19);
+            this.nextButton.Size = new System.Drawing.Size(56, 23);
             this.nextButton.TabIndex = 0;
             this.nextButton.Text = "Next";
             this.nextButton.UseVisualStyleBackColor = true;

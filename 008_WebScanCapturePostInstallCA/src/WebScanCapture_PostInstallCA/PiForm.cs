@@ -167,6 +167,17 @@ namespace WebScanCapture_PostInstallCA
                 {
                     ShowInTaskbar = true;
                     WindowState = FormWindowState.Normal;
+
+                    // Under Mono these two lines rebuild the form's windows with subsPanelsContainer
+                    // over panel1, after which a hidden step row gets no window when it is shown. So
+                    // the container goes back under page one, and the rows get their windows now.
+                    subsPanelsContainer.SendToBack();
+                    foreach (Control step in subsPanelsContainer.Controls)
+                    {
+                        IntPtr stepHandle = step.Handle;
+                        foreach (Control part in step.Controls)
+                            stepHandle = part.Handle;
+                    }
                 }
 
                 #region Disable close button
