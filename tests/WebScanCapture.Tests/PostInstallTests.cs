@@ -103,6 +103,24 @@ namespace WebScanCapture.Tests
             });
         }
 
+        [Fact]
+        public void InteractiveNewInstallShowsItsProgressRows()
+        {
+            Dispose();
+            UiThread.Invoke(() =>
+            {
+                using (var form = new PiForm())
+                {
+                    // Load brings the minimized form into view; the progress rows shown after Next must get their windows.
+                    form.Show();
+                    var row = Field<Panel>(form, "copyConfigPanel");
+                    row.Visible = true;
+                    Assert.True(row.IsHandleCreated && Field<Label>(form, "copyConfigLabel").IsHandleCreated);
+                    form.Close();
+                }
+            });
+        }
+
         // A first install: no earlier config, bindings or shortcut; quiet and the values come from the answer file.
         internal static string FreshInstall(string updateUrl = "https://updates.example.test/webscan/", string checkUpdate = "Y")
         {
