@@ -2742,7 +2742,10 @@ namespace WebScanCapture_PostInstallCA
                 #region Create URL Reservation
                 logWriter.WriteLine(DateTime.Now.ToLocalTime().ToString() + " -- " + "Adding URL Reservation");
 
-                var args = "/c netsh http add urlacl url=https://" +  "127.0.0.1:58080" + "/ user=Everyone";
+                // netsh takes the account by its name in the system's language, so the Everyone
+                // group is named through its well-known SID.
+                string everyone = new SecurityIdentifier(WellKnownSidType.WorldSid, null).Translate(typeof(NTAccount)).Value;
+                var args = "/c netsh http add urlacl url=https://" +  "127.0.0.1:58080" + "/ user=\"" + everyone + "\"";
 
                 Process NetShProcess = new Process();
                 ProcessStartInfo ProcessInfo = new ProcessStartInfo();
