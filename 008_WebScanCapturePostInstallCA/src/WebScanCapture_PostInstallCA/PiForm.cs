@@ -1816,7 +1816,7 @@ namespace WebScanCapture_PostInstallCA
                         if (updateUrlTextBox.Text.Trim().Length > 0)
                         {
                             fileStr += "\t<CheckUpdate>Y</CheckUpdate>\r\n";
-                            fileStr += "\t<UpdateURL>" + updateUrlTextBox.Text.Trim() + "</UpdateURL>\r\n";
+                            fileStr += "\t<UpdateURL>" + SecurityElement.Escape(updateUrlTextBox.Text.Trim()) + "</UpdateURL>\r\n";
                         }
                         else
                         {
@@ -1981,7 +1981,7 @@ namespace WebScanCapture_PostInstallCA
 
                     for (int i = 0; i < remoteDomainListBox.Items.Count; i++)
                     {
-                        fileStr += "\t<domain>" + remoteDomainListBox.Items[i] + "</domain>\r\n";
+                        fileStr += "\t<domain>" + SecurityElement.Escape(remoteDomainListBox.Items[i].ToString()) + "</domain>\r\n";
                     }
 
                     fileStr += "</root>";
@@ -3471,7 +3471,7 @@ namespace WebScanCapture_PostInstallCA
                 if (!paramFound)
                 {
                     XmlNode newParam = workingFile.CreateNode(XmlNodeType.Element, fParamName, "");
-                    newParam.InnerText = fParamValue;
+                    newParam.InnerXml = fParamValue;
                     wroot.InsertBefore(newParam, wroot.ChildNodes[i]);
                 }
             }
@@ -3656,7 +3656,7 @@ namespace WebScanCapture_PostInstallCA
                 if (!paramFound)
                 {
                     XmlNode newParam = workingFile.CreateNode(XmlNodeType.Element, fParamName, "");
-                    newParam.InnerText = fParamValue;
+                    newParam.InnerXml = fParamValue;
                     wroot.InsertBefore(newParam, wroot.ChildNodes[i]);
                 }
             }
