@@ -2584,13 +2584,16 @@ namespace WebScanCapture_PostInstallCA
                     StringBuilder sb = new StringBuilder();
 
                     // ReadToEnd returns only when netsh closes its output, so the loop body
-                    // normally runs once and collects the full text; the read after the loop
-                    // collects it when netsh has exited before the loop first tests HasExited.
+                    // runs at most once: it collects the full text and then waits for netsh to
+                    // end; the read after the loop collects the text when netsh has exited
+                    // before the loop first tests HasExited.
                     while (!NetShProcess.HasExited)
                     {
                         sb.Append(NetShProcess.StandardOutput.ReadToEnd());
+                        NetShProcess.WaitForExit();
                     }
                     sb.Append(NetShProcess.StandardOutput.ReadToEnd());
+                    NetShProcess.Dispose();
 
                     string result = sb.ToString();
 
@@ -2767,8 +2770,10 @@ namespace WebScanCapture_PostInstallCA
                 while (!NetShProcess.HasExited)
                 {
                     sb.Append(NetShProcess.StandardOutput.ReadToEnd());
+                    NetShProcess.WaitForExit();
                 }
                 sb.Append(NetShProcess.StandardOutput.ReadToEnd());
+                NetShProcess.Dispose();
 
                 string result = sb.ToString();
 
@@ -3711,8 +3716,10 @@ namespace WebScanCapture_PostInstallCA
             while (!NetShProcess.HasExited)
             {
                 sb.Append(NetShProcess.StandardOutput.ReadToEnd());
+                NetShProcess.WaitForExit();
             }
             sb.Append(NetShProcess.StandardOutput.ReadToEnd());
+            NetShProcess.Dispose();
 
             string result = sb.ToString();
 
@@ -3821,8 +3828,10 @@ namespace WebScanCapture_PostInstallCA
             while (!NetShProcess.HasExited)
             {
                 sb.Append(NetShProcess.StandardOutput.ReadToEnd());
+                NetShProcess.WaitForExit();
             }
             sb.Append(NetShProcess.StandardOutput.ReadToEnd());
+            NetShProcess.Dispose();
 
             string result = sb.ToString();
         }
