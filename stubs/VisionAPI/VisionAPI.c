@@ -7,8 +7,8 @@
  * Only the entry points the page calls are here, under plain names; CaptureNET.dll.config maps
  * the decorated Windows names onto them. Like the real library, it notifies the page with window
  * messages to the handle given to StartUp: it posts them through Mono's own XplatUI.PostMessage,
- * reached through the embedding API (DISCONNECTED is sent at once, inside ShutDown). The page
- * reads the images pointer as an int, so the image structures live below 2 GB.
+ * reached through the embedding API (DISCONNECTED is sent at once, inside ShutDown). The image
+ * structures live where a 64-bit library's memory does, above 4 GB.
  */
 #define _GNU_SOURCE
 #include <dirent.h>
@@ -100,16 +100,10 @@ static void deliver(void *how, intptr_t wParam, intptr_t lParam)
     mono.invoke(how, NULL, args, &exc);
 }
 
-static Slot *low_slots(void)
+static Slot *high_slots(void)
 {
-    size_t len = sizeof(Slot) * NSLOTS;
-    for (uintptr_t hint = 0x10000000; hint < 0x80000000u; hint += 0x1000000) {
-        void *p = mmap((void *)hint, len, PROT_READ | PROT_WRITE, MAP_PRIVATE | MAP_ANONYMOUS, -1, 0);
-        if (p == MAP_FAILED) continue;
-        if ((uintptr_t)p + len <= 0x80000000u) return p;
-        munmap(p, len);
-    }
-    return NULL;
+    void *p = mmap(NULL, sizeof(Slot) * NSLOTS, PROT_READ | PROT_WRITE, MAP_PRIVATE | MAP_ANONYMOUS, -1, 0);
+    return p == MAP_FAILED ? NULL : p;
 }
 
 static void release(Slot *s)
@@ -284,7 +278,7 @@ uint32_t StartUp(void *hwnd, int32_t msg)
 {
     stop_feed();
     dev.apiErr = 0;
-    if (!slots) slots = low_slots();
+    if (!slots) slots = high_slots();
     if (!slots || !mono_ready()) { dev.apiErr = API_ERR_INVALID_STATE; return 0; }
     pthread_mutex_lock(&mu);
     for (int k = 0; k < NSLOTS; k++) release(&slots[k]);

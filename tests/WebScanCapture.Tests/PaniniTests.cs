@@ -10,6 +10,7 @@ namespace WebScanCapture.Tests
     /// <summary>The Panini family (types 1, 7 and 17) on the VisionAPI stand-in (stubs/VisionAPI).</summary>
     public class PaniniTests
     {
+        // The stand-in's image structures lie above 4 GB, so the page must keep the whole pointer.
         [Fact]
         public void PaniniScansEachCheckOnce()
         {

@@ -1346,10 +1346,9 @@ namespace CaptureNET.SorterPages
                 // window's handle. The API's notifications therefore arrive here on the UI thread,
                 // with WParam giving the notification kind and LParam its argument.
                 case WM_PANINI:
-                    // LParam is cast to int before it is widened to Int64 for the handlers. A
-                    // pointer argument, such as the images structure for WMPAR_IMAGES_READY, is
-                    // therefore truncated to 32 bits in a 64-bit process.
-                    OnPaniniAPIMsg((int)m.WParam, (int)m.LParam);
+                    // LParam is passed on whole, so a pointer argument, such as the images
+                    // structure for WMPAR_IMAGES_READY, keeps all its bits in a 64-bit process.
+                    OnPaniniAPIMsg((int)m.WParam, m.LParam.ToInt64());
                     break;
                 default:
                     base.DefWndProc(ref m);
@@ -1357,7 +1356,7 @@ namespace CaptureNET.SorterPages
             }
         }
 
-        private void OnPaniniAPIMsg(int wParam, int lParam)
+        private void OnPaniniAPIMsg(int wParam, Int64 lParam)
         {
             switch (wParam)
             {
