@@ -463,17 +463,19 @@ namespace CaptureNET.SorterPages
 
                 // Each image is copied into a new Bitmap before FreeImagesBuffer is called, so
                 // that nothing still refers to the native buffers. The order is 0 front BW, 1
-                // front gray, 2 back BW, 3 back gray.
-                Bitmap front = new Bitmap(imagesStruct.GetImage(0));
+                // front gray, 2 back BW, 3 back gray. The decoded images and the copies are
+                // disposed once they are encoded.
+                Bitmap front, frontGray, back, backGray;
+                using (Bitmap image = imagesStruct.GetImage(0)) front = new Bitmap(image);
                 front.SetResolution(200, 200);
 
-                Bitmap frontGray = new Bitmap(imagesStruct.GetImage(1));
+                using (Bitmap image = imagesStruct.GetImage(1)) frontGray = new Bitmap(image);
                 frontGray.SetResolution(200, 200);
 
-                Bitmap back = new Bitmap(imagesStruct.GetImage(2));
+                using (Bitmap image = imagesStruct.GetImage(2)) back = new Bitmap(image);
                 back.SetResolution(200, 200);
 
-                Bitmap backGray = new Bitmap(imagesStruct.GetImage(3));
+                using (Bitmap image = imagesStruct.GetImage(3)) backGray = new Bitmap(image);
                 backGray.SetResolution(200, 200);
 
                 //set image parameters
@@ -533,6 +535,10 @@ namespace CaptureNET.SorterPages
                         }
                     }
                 }
+                front.Dispose();
+                frontGray.Dispose();
+                back.Dispose();
+                backGray.Dispose();
 
                 foreach (ScanItemReadyEventArgs item in itemArgsList)
                 {
