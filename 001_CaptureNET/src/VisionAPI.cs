@@ -71,7 +71,7 @@ namespace CaptureNET
         [DllImport(APIRefLib, EntryPoint = "?GetSerialNumber@@YGHKPADE@Z", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
         public static extern int GetSerialNumber(UInt32 DeviceID, StringBuilder SerialNumber, short MaxLen);
         [DllImport(APIRefLib, EntryPoint = "?ReadCryptedIDCard@@YGHKPAE0@Z", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
-        public static extern int ReadCryptedIDCard(UInt32 DeviceID, ref byte[] IDCard, ref short Len);
+        public static extern int ReadCryptedIDCard(UInt32 DeviceID, [Out] byte[] IDCard, ref short Len);
         [DllImport(APIRefLib, EntryPoint = "?UpgradeIDCard@@YGHKPAEK@Z", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
         public static extern int UpgradeIDCard(UInt32 DeviceID, byte[] IDCardUpgrade, UInt32 Len);
         [DllImport(APIRefLib, EntryPoint = "?SetMaxDPM@@YGHKH@Z", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
@@ -130,14 +130,14 @@ namespace CaptureNET
         /// The buffer length is sent as a single byte, so at most 255 bytes go per call.
         /// </summary>
         [DllImport(APIRefLib, EntryPoint = "?Rs232Write@@YGHKPAEE@Z", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
-        public static extern int Rs232Write(UInt32 DeviceID, ref byte[] Buffer, byte Length);
+        public static extern int Rs232Write(UInt32 DeviceID, [In] byte[] Buffer, byte Length);
         [DllImport(APIRefLib, EntryPoint = "?Rs232GetLen@@YGHKPAE@Z", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
         public static extern int Rs232GetLen(UInt32 DeviceID, ref byte Length);
         /// <summary>
         /// Length is a byte, so a single read returns at most 255 bytes.
         /// </summary>
         [DllImport(APIRefLib, EntryPoint = "?Rs232Read@@YGHKPAEE@Z", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
-        public static extern int Rs232Read(UInt32 DeviceID, ref byte[] Buffer, byte Length);
+        public static extern int Rs232Read(UInt32 DeviceID, [Out] byte[] Buffer, byte Length);
         [DllImport(APIRefLib, EntryPoint = "?ReadPrinterDropsCounter@@YGHKPAK@Z", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
         public static extern int ReadPrinterDropsCounter(UInt32 DeviceID, ref UInt32 DropsCount);
         [DllImport(APIRefLib, EntryPoint = "?ResetPrinterDropsCounter@@YGHK@Z", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
@@ -296,7 +296,7 @@ namespace CaptureNET
                 {
                     CompressedImage[] imgs = new CompressedImage[10];
                     IntPtr ptr = Images;
-                    for (int i = 0; i < 5; i++)
+                    for (int i = 0; i < 10; i++)
                     {
                         imgs[i] = (CompressedImage)Marshal.PtrToStructure(ptr, typeof(CompressedImage));
                         Marshal.DestroyStructure(ptr, typeof(CompressedImage));
