@@ -192,10 +192,17 @@ namespace CaptureNET.SorterPages
                     }
                     else
                     {
-                        // If the stop fails, sdWhileFeeding stays set, so a pending shutdown is
-                        // not resumed.
+                        // If the stop fails, a pending shutdown fails with it.
                         HandleAPIError();
-                        WscEvents.StopScanEvent(this, false, "Could not stop feeding - Stop Scan routine failed.");
+                        if (sdWhileFeeding)
+                        {
+                            sdWhileFeeding = false;
+                            WscEvents.ShutdownEvent(this, false, "Shutdown routine failed.  Could not stop feeding.");
+                        }
+                        else
+                        {
+                            WscEvents.StopScanEvent(this, false, "Could not stop feeding - Stop Scan routine failed.");
+                        }
                     }
                 }
                 else
@@ -297,11 +304,11 @@ namespace CaptureNET.SorterPages
                 else
                 {
                     WscEvents.WriteLog(this, LogCategory.InitSequence, "Parameters not set.  Shutting down...");
-                    // The error is reported using the previous errorString value, which
-                    // InitializeParameters sets on some of its failures. errorString is then
-                    // overwritten; XEventSorterDisconnected raises that new text through InitEvent
-                    // after ShutDown.
-                    HandlePendingError(-200, errorString);
+                    // The error is reported using the errorString value that InitializeParameters
+                    // sets on some of its failures, or the text below where it set none.
+                    // errorString is then overwritten; XEventSorterDisconnected raises that new
+                    // text through InitEvent after ShutDown.
+                    HandlePendingError(-200, errorString.Length > 0 ? errorString : "Initialization failed: Could not set parameters.");
                     errorString = "Initialization failed: Could not set parameters.";
                     int lRetVal = VisionAPI.ShutDown(m_lVisionID);
                     if (lRetVal != 1)
@@ -665,11 +672,12 @@ namespace CaptureNET.SorterPages
 
         private bool SelectDevice()
         {
+            IntPtr ptr = IntPtr.Zero;
             try
             {
                 VisionAPI.NativeDeviceListStruct deviceInfoList = new VisionAPI.NativeDeviceListStruct();
-                // The unmanaged buffer allocated here is never released in this method.
-                IntPtr ptr = Marshal.AllocHGlobal(Marshal.SizeOf(deviceInfoList));
+                // The unmanaged buffer allocated here is released when this method returns.
+                ptr = Marshal.AllocHGlobal(Marshal.SizeOf(deviceInfoList));
                 Marshal.StructureToPtr(deviceInfoList, ptr, true);
 
                 uint pSize = 0;
@@ -720,6 +728,10 @@ namespace CaptureNET.SorterPages
             {
                 HandlePendingError(-200, exc.Message);
                 return false;
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(ptr);
             }
         }
 
@@ -1063,9 +1075,8 @@ namespace CaptureNET.SorterPages
 
                 if (!printDisabled && endorsementToPrint.Trim().Length > 0)
                 {
-                    // The result of TrimEnd is discarded, so endorsementToPrint keeps any trailing
-                    // whitespace.
-                    endorsementToPrint.TrimEnd(new char[0]);
+                    // Trailing whitespace is removed before the text is sent.
+                    endorsementToPrint = endorsementToPrint.TrimEnd(new char[0]);
 
                     if (endorsementToPrint.IndexOf("<C>") > -1)
                     {
@@ -1260,14 +1271,12 @@ namespace CaptureNET.SorterPages
         }
 
         /// <summary>
-        /// Codes below 2101 are treated as local generic codes (-200..-206) and mapped through
-        /// ConvertErrorCode; any other value below 2101 maps to ET_NULL. Codes of 2101 and above
-        /// are already device, API or USB codes and pass through unchanged.
+        /// The local generic codes (-200..-206) are mapped through ConvertErrorCode. Any other
+        /// code, such as a device, API or USB code, passes through unchanged.
         /// </summary>
         private void HandlePendingError(int nErr, string strErr)
         {
-            // Inputs below 2101 that are not one of the generic codes become ET_NULL.
-            if (nErr < 2101)
+            if (nErr >= -206 && nErr <= -200)
             {
                 nErr = (int)ConvertErrorCode(nErr);
             }
