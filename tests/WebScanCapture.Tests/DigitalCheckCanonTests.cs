@@ -1,5 +1,7 @@
 using System.IO;
+using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Text;
 using System.Threading;
 using CaptureNET;
 using Xunit;
@@ -58,6 +60,43 @@ namespace WebScanCapture.Tests
                 Assert.False(s.Next<InitializeCompleteEventArgs>().m_bSuccess);
                 Assert.False(s.Net.isProcessing);
             }
+        }
+
+        [Fact]
+        public void CanonFeedErrorSetsTheImprinterToTheNextNumberOnlyWhenItEndorses()
+        {
+            // check1 is read; check2 has no back picture, so the feed ends on an error that uses up number 1002.
+            string dir = Path.Combine(Path.GetTempPath(), "canon-endorse-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(dir);
+            foreach (string f in new[] { "check1.micr", "check1.front.png", "check1.back.png", "check2.micr", "check2.front.png" })
+                File.Copy(Path.Combine(CaptureSession.Items, f), Path.Combine(dir, f));
+
+            foreach (string text in new[] { "PAY <C>", "" })
+                using (var s = new CaptureSession(dir))
+                {
+                    InitReqMessage msg = CaptureSession.Message(3);
+                    msg.m_endorsementText = text;
+                    s.Call(n => n.InitializeScanner(msg));
+                    Assert.True(s.Next<InitializeCompleteEventArgs>().m_bSuccess);
+                    s.Call(n => n.StartCapture());
+                    Assert.Equal(1001, s.Next<ScanItemReadyEventArgs>().m_nSequenceNum);
+                    Assert.Equal(3001, s.Next<ScanErrorEventArgs>().m_nErr);     // ET_CSD_BADFILE
+                    object page = typeof(CaptureNET.CaptureNET).GetField("baseCapture", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(s.Net);
+                    FieldInfo feeding = page.GetType().GetField("isFeeding", BindingFlags.Instance | BindingFlags.NonPublic);
+                    Assert.True(SpinWait.SpinUntil(() => !(bool)feeding.GetValue(page), 5000));
+
+                    // The imprinter (60) stays off without text; with text it numbers the next check 1003 (284).
+                    Assert.Equal(text.Length > 0 ? "1" : "0", Par(60));
+                    if (text.Length > 0) Assert.Equal("1003", Par(284));
+                }
+            Directory.Delete(dir, true);
+        }
+
+        static string Par(int id)
+        {
+            var value = new StringBuilder();
+            ScanCRNet.Csd.ParGet(id, value);
+            return value.ToString();
         }
 
         [DllImport("libc")]

@@ -984,7 +984,7 @@ namespace CaptureNET.SorterPages
 						//increment our internal counters as if another document was fed.
 						itemNumber = itemNumber + 1;
 						docNumber = docNumber + (int)initMsg.m_nSequenceIncrement;
-						if(initMsg.m_endorsementText.Trim().Length == 0)
+						if(initMsg.m_endorsementText.Trim().Length > 0)
 						{
 							SetEndorsementText();
 						}

@@ -583,7 +583,7 @@ namespace CaptureNET.SorterPages
                         
                         itemNumber++;
                         docNumber += (int)initMsg.m_nSequenceIncrement;
-                        if (initMsg.m_endorsementText.Trim().Length == 0)
+                        if (initMsg.m_endorsementText.Trim().Length > 0)
                             SetEndorsementText();
                     }
                 }
