@@ -708,7 +708,7 @@ namespace CaptureNET.SorterPages
 
 		/// <summary>
 		/// This pushes the endorsement settings for the next document. It returns 0 on success, the
-		/// last ParSet result on failure, or -200 on an exception.
+		/// first failing ParSet result (the settings after it are not sent), or -200 on an exception.
 		/// </summary>
 		private int SetEndorsementText()
 		{
@@ -733,27 +733,27 @@ namespace CaptureNET.SorterPages
 
 				nResult = Csd.ParSet(60, 1);
 
-				nResult = Csd.ParSet(173, 0);
+				if(nResult == 0) nResult = Csd.ParSet(173, 0);
 
 				// Parameter 225 is not set for type 3.
 				if(initMsg.m_scannerType != 3)
 				{
-					nResult = Csd.ParSet(225, 1);
+					if(nResult == 0) nResult = Csd.ParSet(225, 1);
 				}
 				//endorse offset
-				nResult = Csd.ParSet(65, (int)initMsg.m_endorseOffset);
+				if(nResult == 0) nResult = Csd.ParSet(65, (int)initMsg.m_endorseOffset);
 
 				//sequence start
-				nResult = Csd.ParSet(284, tempSeqStart);
+				if(nResult == 0) nResult = Csd.ParSet(284, tempSeqStart);
 
 				//sequence increment
-				nResult = Csd.ParSet(71, (int)initMsg.m_nSequenceIncrement);
+				if(nResult == 0) nResult = Csd.ParSet(71, (int)initMsg.m_nSequenceIncrement);
 
 				//endorsement string
-				nResult = Csd.ParSet(62, tempStr);
+				if(nResult == 0) nResult = Csd.ParSet(62, tempStr);
 
 				//imprinter timing
-				nResult = Csd.ParSet(262, 0);
+				if(nResult == 0) nResult = Csd.ParSet(262, 0);
 
 				//done setting endorsement info
 				if(nResult != 0)
