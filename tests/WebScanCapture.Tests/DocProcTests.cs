@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using CaptureNET;
@@ -89,6 +90,50 @@ namespace WebScanCapture.Tests
                 FieldInfo pageFeeding = Page(s).GetType().GetField("isFeeding", BindingFlags.Instance | BindingFlags.NonPublic);
                 Assert.True(SpinWait.SpinUntil(() => !(bool)pageFeeding.GetValue(Page(s)), 5000));
             }
+        }
+
+        [DllImport("libc")]
+        static extern int mkfifo(string path, int mode);
+
+        [Fact]
+        public void AStopOrShutdownAskedForWhileACheckFailsIsAnswered()
+        {
+            foreach (int type in new[] { 6, 21 })
+                foreach (bool shutdown in new[] { false, true })
+                {
+                    // One check whose front picture is a pipe: the scanner waits in that check until the
+                    // test writes it, and what the test writes is no picture.
+                    string dir = Path.Combine(Path.GetTempPath(), "dp-" + Guid.NewGuid().ToString("N"));
+                    Directory.CreateDirectory(dir);
+                    File.Copy(Path.Combine(CaptureSession.Items, "check1.micr"), Path.Combine(dir, "check1.micr"));
+                    string front = Path.Combine(dir, "check1.front.png");
+                    Assert.Equal(0, mkfifo(front, 0x180));
+
+                    using (var s = new CaptureSession(dir))
+                    {
+                        s.Call(n => n.InitializeScanner(CaptureSession.Message(type)));
+                        Assert.True(s.Next<InitializeCompleteEventArgs>().m_bSuccess);
+                        s.Call(n => n.StartCapture());
+                        Assert.True(s.Next<StartScanCompleteEventArgs>().m_bSuccess);
+
+                        FileStream writer = null;
+                        var opener = new Thread(() => writer = new FileStream(front, FileMode.Open, FileAccess.Write)) { IsBackground = true };
+                        opener.Start();
+                        Assert.True(opener.Join(30000), "the scanner never read the front picture");
+                        using (writer)
+                        {
+                            if (shutdown) s.Call(n => n.ShutDownScanner());
+                            else s.Call(n => n.StopCapture());
+                            writer.WriteByte(0);
+                        }
+
+                        Assert.Equal(4002, s.Next<ScanErrorEventArgs>().m_nErr);
+                        if (shutdown) Assert.True(s.Next<ShutdownCompleteEventArgs>(10000).m_bSuccess, "type " + type);
+                        else Assert.True(s.Next<StopScanCompleteEventArgs>(10000).m_bSuccess, "type " + type);
+                        Assert.False(s.Net.isProcessing);
+                    }
+                    Directory.Delete(dir, true);
+                }
         }
 
         static Form Page(CaptureSession s)

@@ -715,12 +715,11 @@ namespace CaptureNET.SorterPages
                 WscEvents.InitEvent(this, false, "Burroughs API failed to initialize.");
                 isInitializing = false;
             }
-            // sdWhileFeeding is cleared so a later FlowStoppedEvent does not resume a pending
-            // shutdown. With isFeeding false, it sends no StopScanEvent either.
+            // A shutdown or stop asked for during the feed stays pending, so the following
+            // FlowStoppedEvent resumes the shutdown or sends the StopScanEvent; otherwise it is silent.
             if (isFeeding)
             {
-                isFeeding = false;
-                sdWhileFeeding = false;
+                isFeeding = WscEvents.isStoppingBool;
                 BurroughsAPI.DPFlowStop(m_dph);
             }
             if (isShuttingDown)

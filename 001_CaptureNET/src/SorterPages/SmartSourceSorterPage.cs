@@ -611,10 +611,9 @@ namespace CaptureNET.SorterPages
 
             if(isFeeding)
             {
-                isFeeding = false;
-                sdWhileFeeding = false;
-                // sdWhileFeeding is cleared first, so the following flow stop does not restart
-                // Shutdown. With isFeeding already false, it also sends no StopScanEvent.
+                // A shutdown or stop asked for during the feed stays pending, so the following flow
+                // stop resumes the shutdown or sends the StopScanEvent; otherwise the stop is silent.
+                isFeeding = WscEvents.isStoppingBool;
                 SmartSourceAPI.DPFlowStop(m_dph);
             }
 
