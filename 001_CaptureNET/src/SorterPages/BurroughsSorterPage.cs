@@ -170,7 +170,12 @@ namespace CaptureNET.SorterPages
                 WscEvents.StartScanEvent(this, true, "Start Scan routine complete.  Feed starting...");
                 
                 WscEvents.WriteLog(this, LogCategory.FeedSequence, "Starting feed.");
-                BurroughsAPI.DPFlowStart(m_dph, 0);
+                int rs = BurroughsAPI.DPFlowStart(m_dph, 0);
+                if (rs != 0)
+                {
+                    isFeeding = false;
+                    HandlePendingError(rs, "Error at DPFlowStart: result=" + rs.ToString());
+                }
 
             }
             catch (Exception e)
@@ -395,9 +400,10 @@ namespace CaptureNET.SorterPages
             }
             catch (Exception e)
             {
-                // Kept for PoweredDownEvent, which includes it in the init failure report if
-                // isInitializing is still set. DPGoIdle leads there through IdleEvent.
+                // Kept for PoweredDownEvent, which includes it in the init failure report since
+                // isInitializing is set again. DPGoIdle leads there through IdleEvent.
                 errorString = e.Message;
+                isInitializing = true;
                 BurroughsAPI.DPGoIdle(m_dph);
             }
         }
@@ -452,14 +458,16 @@ namespace CaptureNET.SorterPages
         public void PoweredDownEvent()
         {
             // While isInitializing is set, a power-down is reported as an init failure. Otherwise
-            // it completes a shutdown.
+            // it completes a requested shutdown; a power-down nobody asked for sends nothing.
             if (isInitializing)
             {
-                HandlePendingError(-200, "ReadyToProcessEvent Callback Error: " + errorString);
+                // HandlePendingError clears errorString, so the text is built first.
+                string strErr = "ReadyToProcessEvent Callback Error: " + errorString;
+                HandlePendingError(-200, strErr);
                 isInitializing = false;
-                WscEvents.InitEvent(this, false, "ReadyToProcessEvent Callback Error: " + errorString);
+                WscEvents.InitEvent(this, false, strErr);
             }
-            else
+            else if (isShuttingDown)
             {
                 WscEvents.ShutdownEvent(this, true, "Shutdown routine complete.");
                 isShuttingDown = false;

@@ -137,9 +137,14 @@ namespace CaptureNET.SorterPages
 
                 WscEvents.WriteLog(this, LogCategory.FeedSequence, "Starting feed.");
 
-                // StartScanEvent has already reported success before the flow starts. Only an
-                // exception here turns it into a failure.
-                SmartSourceAPI.DPFlowStart(m_dph, 0);
+                // StartScanEvent has already reported success before the flow starts. An exception
+                // here turns it into a failure; an error code ends the feed with an error report.
+                int nRetVal = SmartSourceAPI.DPFlowStart(m_dph, 0);
+                if (nRetVal != 0)
+                {
+                    isFeeding = false;
+                    HandlePendingError(nRetVal, "Error at DPFlowStart: result=" + nRetVal.ToString());
+                }
             }
             catch (Exception e)
             {
@@ -319,8 +324,9 @@ namespace CaptureNET.SorterPages
             catch (Exception e)
             {
                 // The message is kept so PoweredDownEvent can report it after idle leads to
-                // power-down while isInitializing is still true.
+                // power-down while isInitializing is set again.
                 this.errorString = e.Message;
+                isInitializing = true;
                 SmartSourceAPI.DPGoIdle(m_dph);
             }
         }
@@ -359,12 +365,14 @@ namespace CaptureNET.SorterPages
             // of a failed initialization. 
             if (isInitializing)
             {
-                HandlePendingError(-200, "ReadyToProcessEvent Callback Error: " + errorString);
+                // HandlePendingError clears errorString, so the text is built first.
+                string strErr = "ReadyToProcessEvent Callback Error: " + errorString;
+                HandlePendingError(-200, strErr);
 
                 isInitializing = false;
-                WscEvents.InitEvent(this, false, "ReadyToProcessEvent Callback Error: " + errorString);
+                WscEvents.InitEvent(this, false, strErr);
             }
-            else
+            else if (isShuttingDown)
             {
                 WscEvents.ShutdownEvent(this, true, "Shutdown routine complete.");
                 isShuttingDown = false;
