@@ -29,8 +29,9 @@ namespace CaptureNET
         {
             /// <summary>
             /// Because DocProcHandle is a class, the marshaler passes a pointer to a copy of these
-            /// fields. Field order and types must match the native layout exactly, and Size must
-            /// hold the size of that layout before the handle is used.
+            /// fields; every call takes it [In, Out], so what the driver writes there (such as
+            /// DeviceState) is copied back. Field order and types must match the native layout
+            /// exactly, and Size must hold the size of that layout before the handle is used.
             /// </summary>
             public Int32 Size;                       // The size of this structure. 
             public IntPtr UserHandle;                // A DocProc USER handle that is about to be initialized and loaded with other parameters. 
@@ -131,7 +132,7 @@ namespace CaptureNET
         /// Closes the session opened with DPOpenHandleEx.
         /// </summary>
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern int DPCloseHandle(DocProcHandle hdl);
+        public static extern int DPCloseHandle([In, Out] DocProcHandle hdl);
 
         /// <summary>
         /// Returns the native USER handle as an IntPtr. DocProcHandle is filled in separately.
@@ -146,103 +147,103 @@ namespace CaptureNET
         /// caller's own copy.
         /// </summary>
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 DPSetCallBacks(DocProcHandle hdl, ref DPcbs DPcbs);
+        public static extern Int32 DPSetCallBacks([In, Out] DocProcHandle hdl, ref DPcbs DPcbs);
 
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern int DPPowerUp(DocProcHandle hdl);
+        public static extern int DPPowerUp([In, Out] DocProcHandle hdl);
 
         //  Static values set ahead of time
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 getDPtSerialNumber0(DocProcHandle hdl, StringBuilder str, Int32 strsize);
+        public static extern Int32 getDPtSerialNumber0([In, Out] DocProcHandle hdl, StringBuilder str, Int32 strsize);
         /// <summary>
         /// The setDPi setters are meant to be called once ahead of processing, as the group comment
         /// above says.
         /// </summary>
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 setDPiRdrFontLoadPath(DocProcHandle hdl, string str);
+        public static extern Int32 setDPiRdrFontLoadPath([In, Out] DocProcHandle hdl, string str);
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 setDPiEndFontSetup(DocProcHandle hdl, string str);
+        public static extern Int32 setDPiEndFontSetup([In, Out] DocProcHandle hdl, string str);
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 setDPiImgCarSetupFilePath(DocProcHandle hdl, string str);
+        public static extern Int32 setDPiImgCarSetupFilePath([In, Out] DocProcHandle hdl, string str);
 
         //  Set values each pass (to maintain default parameters.
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern int DPGoReadyToProcess(DocProcHandle hdl);
+        public static extern int DPGoReadyToProcess([In, Out] DocProcHandle hdl);
 
         /// <summary>
         /// The endorsement setters are meant to be set again on each pass so defaults are kept.
         /// </summary>
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 setDPpEndRearLine4(DocProcHandle hdl, string str);
+        public static extern Int32 setDPpEndRearLine4([In, Out] DocProcHandle hdl, string str);
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 setDPnextEndRearOptions(DocProcHandle hdl, Int32 number);
+        public static extern Int32 setDPnextEndRearOptions([In, Out] DocProcHandle hdl, Int32 number);
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 setDPiOptions(DocProcHandle hdl, Int32 number);
+        public static extern Int32 setDPiOptions([In, Out] DocProcHandle hdl, Int32 number);
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 setDPnextEndRearLine4(DocProcHandle hdl, string str);
+        public static extern Int32 setDPnextEndRearLine4([In, Out] DocProcHandle hdl, string str);
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 setDPpEndRearLogoNumber(DocProcHandle hdl, Int32 number);
+        public static extern Int32 setDPpEndRearLogoNumber([In, Out] DocProcHandle hdl, Int32 number);
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 setDPpEndRearOptions(DocProcHandle hdl, Int32 number);
+        public static extern Int32 setDPpEndRearOptions([In, Out] DocProcHandle hdl, Int32 number);
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 setDPpEndRearPosition(DocProcHandle hdl, Int32 number);
+        public static extern Int32 setDPpEndRearPosition([In, Out] DocProcHandle hdl, Int32 number);
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern int DPGoIdle(DocProcHandle hdl);
+        public static extern int DPGoIdle([In, Out] DocProcHandle hdl);
 
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern int DPPowerDown(DocProcHandle hdl);
+        public static extern int DPPowerDown([In, Out] DocProcHandle hdl);
         /// <summary>
         /// Starts document flow. A stop is reported through flowStoppedCB.
         /// </summary>
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern int DPFlowStart(DocProcHandle hdl, Int32 value);
+        public static extern int DPFlowStart([In, Out] DocProcHandle hdl, Int32 value);
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern int DPFlowStop(DocProcHandle hdl);
+        public static extern int DPFlowStop([In, Out] DocProcHandle hdl);
         /// <summary>
         /// Read after exceptionInProgressCB to learn which exception occurred.
         /// </summary>
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 getDPepExceptionType(DocProcHandle hdl);
+        public static extern Int32 getDPepExceptionType([In, Out] DocProcHandle hdl);
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 getDPrRdrDocId(DocProcHandle hdl);
+        public static extern Int32 getDPrRdrDocId([In, Out] DocProcHandle hdl);
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 getDPrRdr1CodeLine(DocProcHandle hdl, StringBuilder str, Int32 strsize);
+        public static extern Int32 getDPrRdr1CodeLine([In, Out] DocProcHandle hdl, StringBuilder str, Int32 strsize);
 
         /// <summary>
         /// Per-document handling: DPDocAccept, then the stacker pocket, then DPDocProcess.
         /// DPClearTrack is used to clear the track.
         /// </summary>
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 DPDocAccept(DocProcHandle hdl);
+        public static extern Int32 DPDocAccept([In, Out] DocProcHandle hdl);
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 setDPpStkPocket(DocProcHandle hdl, Int32 number);
+        public static extern Int32 setDPpStkPocket([In, Out] DocProcHandle hdl, Int32 number);
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 DPDocProcess(DocProcHandle hdl);
+        public static extern Int32 DPDocProcess([In, Out] DocProcHandle hdl);
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 DPClearTrack(DocProcHandle hdl);
+        public static extern Int32 DPClearTrack([In, Out] DocProcHandle hdl);
 
         /// <summary>
         /// Image sides come back as a raw address with a separate byte size. The address is only
         /// meaningful while the driver holds that document's image.
         /// </summary>
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 getDPimgDocId(DocProcHandle hdl);
+        public static extern Int32 getDPimgDocId([In, Out] DocProcHandle hdl);
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 getDPimg1FrontPtr(DocProcHandle hdl);
+        public static extern Int32 getDPimg1FrontPtr([In, Out] DocProcHandle hdl);
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 getDPimg1RearPtr(DocProcHandle hdl);
+        public static extern Int32 getDPimg1RearPtr([In, Out] DocProcHandle hdl);
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 getDPimg1FrontSize(DocProcHandle hdl);
+        public static extern Int32 getDPimg1FrontSize([In, Out] DocProcHandle hdl);
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 getDPimg1RearSize(DocProcHandle hdl);
+        public static extern Int32 getDPimg1RearSize([In, Out] DocProcHandle hdl);
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 getDPimg2FrontPtr(DocProcHandle hdl);
+        public static extern Int32 getDPimg2FrontPtr([In, Out] DocProcHandle hdl);
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 getDPimg2RearPtr(DocProcHandle hdl);
+        public static extern Int32 getDPimg2RearPtr([In, Out] DocProcHandle hdl);
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 getDPimg2FrontSize(DocProcHandle hdl);
+        public static extern Int32 getDPimg2FrontSize([In, Out] DocProcHandle hdl);
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 getDPimg2RearSize(DocProcHandle hdl);
+        public static extern Int32 getDPimg2RearSize([In, Out] DocProcHandle hdl);
 
     }
 

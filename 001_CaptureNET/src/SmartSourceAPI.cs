@@ -15,8 +15,8 @@ namespace CaptureNET
     {
         public const string dllString = "DocProc.dll";
         /// <summary>
-        /// Shared handle passed to every call below; it is a class, so it marshals by reference and
-        /// the native side can fill its fields in place.
+        /// Shared handle passed to every call below; it is a class, so it marshals as a pointer to a
+        /// copy, and each call takes it [In, Out] so the fields the native side fills are copied back.
         /// </summary>
         public static DocProcHandle m_dph;
 
@@ -101,116 +101,116 @@ namespace CaptureNET
         public static extern IntPtr DPOpenHandleEx(Int32 deviceTypeId, String trkBaseWrite, String trkBaseConfig, Int32 openFlags);
 
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 DPSetCallBacks(DocProcHandle hdl, ref DPcbs DPcbs);
+        public static extern Int32 DPSetCallBacks([In, Out] DocProcHandle hdl, ref DPcbs DPcbs);
 
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 DPPowerUp(DocProcHandle hdl);
+        public static extern Int32 DPPowerUp([In, Out] DocProcHandle hdl);
 
         /// <summary>
         /// The caller supplies the buffer and its capacity; strsize should not exceed the
         /// StringBuilder capacity, or the native side may write past it.
         /// </summary>
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 getDPtSerialNumber0(DocProcHandle hdl, StringBuilder str, Int32 strsize);
+        public static extern Int32 getDPtSerialNumber0([In, Out] DocProcHandle hdl, StringBuilder str, Int32 strsize);
 
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 setDPiRdrFontLoadPath(DocProcHandle hdl, String str);
+        public static extern Int32 setDPiRdrFontLoadPath([In, Out] DocProcHandle hdl, String str);
 
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 setDPiEndFontSetup(DocProcHandle hdl, String str);
+        public static extern Int32 setDPiEndFontSetup([In, Out] DocProcHandle hdl, String str);
 
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 setDPiImgCarSetupFilePath(DocProcHandle hdl, String str);
+        public static extern Int32 setDPiImgCarSetupFilePath([In, Out] DocProcHandle hdl, String str);
 
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 DPGoReadyToProcess(DocProcHandle hdl);
+        public static extern Int32 DPGoReadyToProcess([In, Out] DocProcHandle hdl);
 
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 setDPpEndRearLine4(DocProcHandle hdl, String str);
+        public static extern Int32 setDPpEndRearLine4([In, Out] DocProcHandle hdl, String str);
 
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 setDPpEndRearLogoNumber(DocProcHandle hdl, Int32 number);
+        public static extern Int32 setDPpEndRearLogoNumber([In, Out] DocProcHandle hdl, Int32 number);
 
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 setDPpEndRearOptions(DocProcHandle hdl, Int32 number);
+        public static extern Int32 setDPpEndRearOptions([In, Out] DocProcHandle hdl, Int32 number);
 
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 setDPpEndRearPosition(DocProcHandle hdl, Int32 number);
+        public static extern Int32 setDPpEndRearPosition([In, Out] DocProcHandle hdl, Int32 number);
 
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 DPGoIdle(DocProcHandle hdl);
+        public static extern Int32 DPGoIdle([In, Out] DocProcHandle hdl);
 
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 DPPowerDown(DocProcHandle hdl);
+        public static extern Int32 DPPowerDown([In, Out] DocProcHandle hdl);
 
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 DPCloseHandle(DocProcHandle hdl);
+        public static extern Int32 DPCloseHandle([In, Out] DocProcHandle hdl);
 
         /// <summary>
         /// EntryPoint repeats the method name, so renaming the managed method would not break the
         /// binding.
         /// </summary>
         [DllImport(dllString, EntryPoint = "DPFlowStart", CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 DPFlowStart(DocProcHandle hdl, Int32 value);
+        public static extern Int32 DPFlowStart([In, Out] DocProcHandle hdl, Int32 value);
 
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 DPFlowStop(DocProcHandle hdl);
+        public static extern Int32 DPFlowStop([In, Out] DocProcHandle hdl);
 
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 getDPepExceptionType(DocProcHandle hdl);
+        public static extern Int32 getDPepExceptionType([In, Out] DocProcHandle hdl);
 
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 getDPrRdrDocId(DocProcHandle hdl);
+        public static extern Int32 getDPrRdrDocId([In, Out] DocProcHandle hdl);
 
         /// <summary>
         /// Fills the caller's buffer with the code line read from the current document, up to
         /// strsize characters.
         /// </summary>
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 getDPrRdr1CodeLine(DocProcHandle hdl, StringBuilder str, Int32 strsize);
+        public static extern Int32 getDPrRdr1CodeLine([In, Out] DocProcHandle hdl, StringBuilder str, Int32 strsize);
 
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 DPDocAccept(DocProcHandle hdl);
+        public static extern Int32 DPDocAccept([In, Out] DocProcHandle hdl);
 
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 setDPpStkPocket(DocProcHandle hdl, Int32 number);
+        public static extern Int32 setDPpStkPocket([In, Out] DocProcHandle hdl, Int32 number);
 
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 DPDocProcess(DocProcHandle hdl);
+        public static extern Int32 DPDocProcess([In, Out] DocProcHandle hdl);
 
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 DPClearTrack(DocProcHandle hdl);
+        public static extern Int32 DPClearTrack([In, Out] DocProcHandle hdl);
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 getDPimgDocId(DocProcHandle hdl);
+        public static extern Int32 getDPimgDocId([In, Out] DocProcHandle hdl);
         /// <summary>
         /// Image pointers come back as Int32, so they only fit a 32-bit process; a 64-bit build
         /// would truncate the address.
         /// </summary>
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 getDPimg1FrontPtr(DocProcHandle hdl);
+        public static extern Int32 getDPimg1FrontPtr([In, Out] DocProcHandle hdl);
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 getDPimg1RearPtr(DocProcHandle hdl);
+        public static extern Int32 getDPimg1RearPtr([In, Out] DocProcHandle hdl);
 
         /// <summary>
         /// The size getters pair with the pointer getters above and give the byte count to copy
         /// from the matching image pointer.
         /// </summary>
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 getDPimg1FrontSize(DocProcHandle hdl);
+        public static extern Int32 getDPimg1FrontSize([In, Out] DocProcHandle hdl);
 
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 getDPimg1RearSize(DocProcHandle hdl);
+        public static extern Int32 getDPimg1RearSize([In, Out] DocProcHandle hdl);
 
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 getDPimg2FrontPtr(DocProcHandle hdl);
+        public static extern Int32 getDPimg2FrontPtr([In, Out] DocProcHandle hdl);
 
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 getDPimg2RearPtr(DocProcHandle hdl);
+        public static extern Int32 getDPimg2RearPtr([In, Out] DocProcHandle hdl);
 
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 getDPimg2FrontSize(DocProcHandle hdl);
+        public static extern Int32 getDPimg2FrontSize([In, Out] DocProcHandle hdl);
 
         [DllImport(dllString, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 getDPimg2RearSize(DocProcHandle hdl);
+        public static extern Int32 getDPimg2RearSize([In, Out] DocProcHandle hdl);
     }
 }

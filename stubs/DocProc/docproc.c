@@ -5,7 +5,8 @@
  *
  * One device, one open handle. A worker thread fires the registered callbacks in the order the pages
  * expect: power-up (connected, poweredUp), ready (readyToProcess), feed (per check docReadComplete,
- * docImageComplete, docComplete; then hopperEmpty and flowStopped), idle and power-down.
+ * docImageComplete, docComplete; then hopperEmpty and flowStopped), idle and power-down. Each call
+ * with the handle leaves the device's current state in the handle's DeviceState.
  * The checks come from the folder WEBSCAN_STUB_ITEMS (unset: stubs/items beside the bin folder this
  * library is in), read when a flow starts: N.micr, N.front.png, N.back.png in name order.
  * Image plane 1 is a bilevel TIFF and plane 2 a grayscale JPEG of each side. The pages read the
@@ -65,6 +66,8 @@ extern int GdipBitmapGetPixel(void *bitmap, int32_t x, int32_t y, uint32_t *argb
 extern int GdipDisposeImage(void *image);
 
 enum { EV_POWER_UP, EV_READY, EV_FLOW, EV_STOPPED, EV_IDLE, EV_POWER_DOWN, EV_QUIT };
+/* Device states (the stand-in's own numbers) that every call leaves in the caller's handle. */
+enum { STATE_POWERED_DOWN, STATE_POWERED_UP, STATE_READY_TO_PROCESS, STATE_PROCESSING, STATE_IDLE };
 enum { IMG_BW_FRONT, IMG_BW_REAR, IMG_GRAY_FRONT, IMG_GRAY_REAR };
 #define QUEUE_LEN 16
 
@@ -155,6 +158,13 @@ static void fire(DPcb cb)
         cb();
 }
 
+static void set_state(int32_t state)
+{
+    pthread_mutex_lock(&lock);
+    dp.handle->DeviceState = state;
+    pthread_mutex_unlock(&lock);
+}
+
 static int stop_requested(void)
 {
     pthread_mutex_lock(&lock);
@@ -174,23 +184,28 @@ static void *worker(void *unused)
         {
         case EV_POWER_UP:
             fire(dp.cbs.poweringUp);
+            set_state(STATE_POWERED_UP);
             fire(dp.cbs.connected);
             fire(dp.cbs.poweredUp);
             break;
         case EV_READY:
             fire(dp.cbs.readying);
+            set_state(STATE_READY_TO_PROCESS);
             fire(dp.cbs.readyToProcess);
             break;
         case EV_FLOW:
+            set_state(STATE_PROCESSING);
             feed();
             break;
         case EV_STOPPED:
             fire(dp.cbs.flowStopped);
             break;
         case EV_IDLE:
+            set_state(STATE_IDLE);
             fire(dp.cbs.idle);
             break;
         case EV_POWER_DOWN:
+            set_state(STATE_POWERED_DOWN);
             fire(dp.cbs.poweredDown);
             break;
         case EV_QUIT:
@@ -456,14 +471,21 @@ static void feed(void)
     pthread_mutex_lock(&lock);
     dp.flowing = 0;
     dp.stopRequested = 0;
+    dp.handle->DeviceState = STATE_READY_TO_PROCESS;
     pthread_mutex_unlock(&lock);
     fire(dp.cbs.flowStopped);
 }
 
 /* ---- Entry points ---- */
-static int valid(const DocProcHandle *h)
+/* A call with the open handle also leaves the device's state in it, as the driver does. */
+static int valid(DocProcHandle *h)
 {
-    return h && dp.handle && h->UserHandle == dp.handle->UserHandle;
+    if (!h || !dp.handle || h->UserHandle != dp.handle->UserHandle)
+        return 0;
+    pthread_mutex_lock(&lock);
+    h->DeviceState = dp.handle->DeviceState;
+    pthread_mutex_unlock(&lock);
+    return 1;
 }
 
 #define CHECKED(h) if (!valid(h)) return DPERROR_BAD_HANDLE
@@ -484,7 +506,7 @@ void *DPOpenHandleEx(int32_t deviceTypeId, const char *trkBaseWrite, const char 
     h->UserHandle = h;
     h->DeviceName = NULL;
     h->DeviceTypeId = deviceTypeId;
-    h->DeviceState = 0;
+    h->DeviceState = STATE_POWERED_DOWN;
     h->OpenFlags = openFlags;
     h->Reserved1 = NULL;
     memset(&dp.cbs, 0, sizeof dp.cbs);

@@ -92,6 +92,21 @@ namespace WebScanCapture.Tests
             }
         }
 
+        [Fact]
+        public void ADriverCallLeavesTheDeviceStateInThePageHandle()
+        {
+            foreach (int type in new[] { 6, 21 })
+                using (var s = new CaptureSession())
+                {
+                    s.Call(n => n.InitializeScanner(CaptureSession.Message(type)));
+                    Assert.True(s.Next<InitializeCompleteEventArgs>().m_bSuccess);
+                    // Any call with the handle, here the reader's document id, as the page makes them.
+                    object handle = Field(Page(s), "m_dph");
+                    handle.GetType().DeclaringType.GetMethod("getDPrRdrDocId").Invoke(null, new[] { handle });
+                    Assert.True(2 == (int)Field(handle, "DeviceState"), "type " + type);   // the stand-in's ready-to-process state
+                }
+        }
+
         [DllImport("libc")]
         static extern int mkfifo(string path, int mode);
 
@@ -134,6 +149,11 @@ namespace WebScanCapture.Tests
                     }
                     Directory.Delete(dir, true);
                 }
+        }
+
+        static object Field(object o, string name)
+        {
+            return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
         }
 
         static Form Page(CaptureSession s)
