@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using CaptureNET;
 using Xunit;
 
@@ -31,6 +32,30 @@ namespace WebScanCapture.Tests
                 }
                 Assert.Equal(3, s.Events.OfType<ScanItemReadyEventArgs>().Count());
                 Assert.Empty(s.Events.OfType<ScanErrorEventArgs>());
+            }
+        }
+
+        [Theory]
+        [InlineData(10)]
+        [InlineData(8)]
+        public void ASecondInitializeOfThePageRelaysEachDriverEventOnce(int scannerType)
+        {
+            using (var s = new CaptureSession())
+            {
+                InitReqMessage msg = CaptureSession.Message(scannerType);
+                s.Call(n => n.InitializeScanner(msg));
+                Assert.True(s.Next<InitializeCompleteEventArgs>().m_bSuccess);
+                object page = typeof(CaptureNET.CaptureNET).GetField("baseCapture", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(s.Net);
+                UiThread.Invoke(() => page.GetType().GetMethod("Initialize").Invoke(page, new object[] { msg }));
+                Assert.True(s.Next<InitializeCompleteEventArgs>().m_bSuccess);
+                s.Call(n => n.GetScannerInfo());
+                s.Next<ScannerInfoReadyEventArgs>();
+                s.Call(n => n.StartCapture());
+                s.Next<StartScanCompleteEventArgs>();
+                Assert.Equal(1001, s.Next<ScanItemReadyEventArgs>().m_nSequenceNum);
+                Assert.Equal(1002, s.Next<ScanItemReadyEventArgs>().m_nSequenceNum);
+                Assert.Equal(2, s.Events.OfType<InitializeCompleteEventArgs>().Count());
+                Assert.Single(s.Events.OfType<ScannerInfoReadyEventArgs>());
             }
         }
 

@@ -35,6 +35,9 @@ namespace CaptureNET.SorterPages
         {
             try
             {
+                // Handlers left attached by an earlier Initialize without a successful shutdown
+                // are removed first, so each driver event is relayed once.
+                EpsonS1000SorterPage_FormClosing(this, null);
                 epsonBankDriver = new EpsonBankDriver();
 
                 // These events are static on EpsonBankDriver, so the subscriptions outlive this

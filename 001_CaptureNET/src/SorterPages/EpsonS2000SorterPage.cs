@@ -35,6 +35,9 @@ namespace CaptureNET.SorterPages
         {
             try
             {
+                // Handlers left attached by an earlier Initialize without a successful shutdown
+                // are removed first, so each driver event is relayed once.
+                EpsonS2000SorterPage_FormClosing(this, null);
                 epsonBankDriver = new EpsonBankDriver();
 
                 // These events are static on EpsonBankDriver, so the subscriptions outlive this
@@ -154,8 +157,8 @@ namespace CaptureNET.SorterPages
             {
                 // After a failed initialisation the driver is released. Later GetScanInfo,
                 // StartScan, StopScan or Shutdown calls then raise and report failure with codes
-                // 201 to 204. The event handlers stay attached, and the next Initialize call adds
-                // them again.
+                // 201 to 204. The event handlers stay attached until the next Initialize call,
+                // which removes them before adding them again.
                 if (!e.m_bSuccess)
                 {
                     epsonBankDriver = null;
