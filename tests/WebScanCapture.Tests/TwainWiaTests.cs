@@ -82,8 +82,13 @@ namespace WebScanCapture.Tests
         [Fact]
         public void WiaScansTheFrontAndBackAtTheChosenSizeThroughItsWindow()
         {
+            // Personal (6 x 2.75 inches), then Business (8.25 x 3), landscape at 200 dpi; each
+            // session's page takes the next check from the feeder.
+            Size[] sizes = { new Size(1200, 550), new Size(1650, 600) };
+            for (int n = 0; n < sizes.Length; n++)
             using (var s = new CaptureSession())
             {
+                int size = n;
                 var msg = CaptureSession.Message(19, 40, 2);
                 WhenReady(() => s.Events.OfType<StartScanCompleteEventArgs>().Any(), () =>
                 {
@@ -91,7 +96,7 @@ namespace WebScanCapture.Tests
                     var scan = (Button)CaptureNetTests.Control(page, "scanButton");
                     var crop = CaptureNetTests.Control(page, "cropImageControl1");
                     ((Button)CaptureNetTests.Control(page, "openCloseButton")).PerformClick();
-                    ((ComboBox)CaptureNetTests.Control(page, "scanSizeComboBox")).SelectedIndex = 1;
+                    ((ComboBox)CaptureNetTests.Control(page, "scanSizeComboBox")).SelectedIndex = size;
                     scan.PerformClick();
                     LibsTests.Handler(crop, "ciToolStripDoneButton_Click", EventArgs.Empty);
                     scan.PerformClick();
@@ -102,14 +107,15 @@ namespace WebScanCapture.Tests
                 Assert.Equal(new[] { "Stand-in Devices", "WIA Check Scanner", "2.0" },
                     new[] { result.Info.m_strMake, result.Info.m_nModelNum, result.Info.m_strApiVersion });
                 ScanItemReadyEventArgs item = result.Items[0];
-                // Business check, landscape: 8 x 3 whole inches at 200 dpi.
                 using (var front = new Bitmap(new MemoryStream(item.m_pBWFrontImgBuf)))
                 {
-                    Assert.Equal(new Size(1600, 600), front.Size);
+                    Assert.Equal(sizes[n], front.Size);
                 }
-                item.m_pBWFrontImgBuf = Scaled(item.m_pBWFrontImgBuf, Path.Combine(CaptureSession.Items, "check1.front.png"));
-                item.m_pBWBackImgBuf = Scaled(item.m_pBWBackImgBuf, Path.Combine(CaptureSession.Items, "check1.back.png"));
-                AssertItemsShowTheChecks(new[] { item }, msg);
+                Assert.Equal("", item.m_strMicrLine);
+                Assert.Equal(42, item.m_nSequenceNum);
+                string check = Path.Combine(CaptureSession.Items, "check" + (n + 1));
+                CaptureSession.AssertPicture(check + ".front.png", Scaled(item.m_pBWFrontImgBuf, check + ".front.png"));
+                CaptureSession.AssertPicture(check + ".back.png", Scaled(item.m_pBWBackImgBuf, check + ".back.png"));
             }
         }
 

@@ -83,8 +83,8 @@ namespace CaptureNET.SorterPages
             WIA.Item item = this.wiaDevice.Items[1];
             item.Properties[WIA_IPS_XRES].Value = this.IMG_RESOLUTION;
             item.Properties[WIA_IPS_YRES].Value = this.IMG_RESOLUTION;
-            item.Properties[WIA_IPS_XEXTENT].Value = this.scanSizeX * this.IMG_RESOLUTION;
-            item.Properties[WIA_IPS_YEXTENT].Value = this.scanSizeY * this.IMG_RESOLUTION;
+            item.Properties[WIA_IPS_XEXTENT].Value = (int)(this.scanSizeX * this.IMG_RESOLUTION);
+            item.Properties[WIA_IPS_YEXTENT].Value = (int)(this.scanSizeY * this.IMG_RESOLUTION);
 
             WIA.ImageFile file = (WIA.ImageFile)item.Transfer(WIA.FormatID.wiaFormatBMP);
             this.cropImageControl1.SetImage(Image.FromStream(new MemoryStream((byte[])file.FileData.BinaryData)));

@@ -25,10 +25,10 @@ namespace CaptureNET.SorterPages
         WIA.Device wiaDevice;
         int IMG_RESOLUTION;
         /// <summary>
-        /// Scan width and height in whole inches, after the portrait swap.
+        /// Scan width and height in inches, after the portrait swap.
         /// </summary>
-        int scanSizeX;
-        int scanSizeY;
+        decimal scanSizeX;
+        decimal scanSizeY;
         /// <summary>
         /// Tells the crop handler which side the next finished image belongs to.
         /// </summary>
@@ -372,9 +372,7 @@ namespace CaptureNET.SorterPages
                             }
                             else
                             {
-                                // The value is truncated to whole inches. For example, Personal 6
-                                // x 2.75 becomes 6 x 2, and Business 8.25 x 3 becomes 8 x 3.
-                                this.scanSizeX = (int)Math.Floor(x);
+                                this.scanSizeX = x;
                             }
                         }
 
@@ -387,18 +385,18 @@ namespace CaptureNET.SorterPages
                             }
                             else
                             {
-                                this.scanSizeY = (int)Math.Floor(y);
+                                this.scanSizeY = y;
                             }
                         }
 
 
 
                         // The boxes hold landscape sizes, so portrait swaps them. For example, 6 x
-                        // 2 becomes 2 x 6.
+                        // 2.75 becomes 2.75 x 6.
                         if (allGood && this.orientPortRadioButton.Checked)
                         {
-                            int temp = this.scanSizeX;
-                            int temp2 = this.scanSizeY;
+                            decimal temp = this.scanSizeX;
+                            decimal temp2 = this.scanSizeY;
                             this.scanSizeX = temp2;
                             this.scanSizeY = temp;
                         }
