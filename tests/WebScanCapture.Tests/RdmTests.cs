@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using System.Windows.Forms;
 using CaptureNET;
 using Xunit;
 
@@ -23,6 +24,43 @@ namespace WebScanCapture.Tests
                 Assert.Equal(new[] { "RDM", "EC9100i", "STANDIN-0001", "7.0" },
                     new[] { result.Info.m_strMake, result.Info.m_nModelNum, result.Info.m_strSerialNum, result.Info.m_strApiVersion });
                 CaptureSession.AssertItemsAreTheChecks(result.Items, msg);
+            }
+        }
+
+        [Fact]
+        public void RdmNumbersTheItemsFromTheStartAgainAfterAShutdownAndANewInitializeOfThePage()
+        {
+            using (var s = new CaptureSession())
+            {
+                var msg = CaptureSession.Message(12, 500, 2);
+                Form page = UiThread.Invoke(() => (Form)Activator.CreateInstance(
+                    typeof(CaptureNET.CaptureNET).Assembly.GetType("CaptureNET.SorterPages.RdmSorterPage"), true));
+                Action<string, object[]> call = (method, args) => UiThread.Invoke(() => page.GetType().GetMethod(method).Invoke(page, args));
+                try
+                {
+                    for (int session = 0; session < 2; session++)
+                    {
+                        call("Initialize", new object[] { msg });
+                        Assert.True(s.Next<InitializeCompleteEventArgs>().m_bSuccess);
+                        call("StartScan", null);
+                        ScanItemReadyEventArgs first = s.Next<ScanItemReadyEventArgs>();
+                        Assert.Equal(1, first.m_nItemNum);
+                        Assert.Equal(502, first.m_nSequenceNum);
+                        call("StopScan", null);
+                        Assert.True(s.Next<StopScanCompleteEventArgs>().m_bSuccess);
+                        call("Shutdown", null);
+                        Assert.True(s.Next<ShutdownCompleteEventArgs>().m_bSuccess);
+                    }
+                }
+                finally
+                {
+                    if (s.Net.instanceInitialized)
+                    {
+                        call("Shutdown", null);
+                        s.Next<ShutdownCompleteEventArgs>();
+                    }
+                    UiThread.Invoke(() => page.Dispose());
+                }
             }
         }
 

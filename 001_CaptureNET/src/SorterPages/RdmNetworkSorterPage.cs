@@ -110,6 +110,9 @@ namespace CaptureNET.SorterPages
                 if ((response.m_nStatusCode == 200) && (response.m_strResponseBody.ToUpper() == "SUCCESS"))
                 {
                     //  We've successfully claimed the scanner.  Need to initialize the scanner before we can feed.
+                    // Item and sequence numbers count from each successful claim.
+                    itemNumber = 0;
+                    docNumber = 0;
                     if (InitializeParameters() == true)
                     {
                         // success
@@ -443,8 +446,8 @@ namespace CaptureNET.SorterPages
                                 eventArgs.m_nItemNum = itemNumber;
                                 // Worked example: with m_seqStart 1000 and m_nSequenceIncrement 1,
                                 // the first item has docNumber 1 and gets sequence 1001. docNumber
-                                // is never reset in this class, so later scan runs continue from
-                                // where the last one stopped.
+                                // is reset only by a successful claim, so later scan runs of the
+                                // same session continue from where the last one stopped.
                                 eventArgs.m_nSequenceNum = initMsg.m_seqStart + docNumber;
                                 eventArgs.m_strMicrLine = micr;
                                 eventArgs.m_pBWFrontImgBuf = System.Convert.FromBase64String(returnXml.SelectSingleNode("ResponseData").SelectSingleNode("ImageFront").SelectSingleNode("Base64Data").InnerText);

@@ -178,6 +178,9 @@ namespace CaptureNET.SorterPages
                 // surrounding spaces counts as a claim.
                 if (this.m_hSciDll.ClaimScanner(this.sciUserID, ScannerType.AnyScanner).Trim().ToUpper() == "SUCCESS")
                 {
+                    // Item and sequence numbers count from each successful claim.
+                    itemNumber = 0;
+                    docNumber = 0;
                     //need to make sure that input parameters are valid.
 
                     if (InitializeParameters())
@@ -586,8 +589,8 @@ namespace CaptureNET.SorterPages
                             {
                                 WscEvents.WriteLog(this, LogCategory.FeedSequence, "Scan item received.  Processing...");
 
-                                // Both counters carry on across StartScan calls and are reset only
-                                // when the page is constructed.
+                                // Both counters carry on across StartScan calls and are reset by
+                                // each successful claim in Initialize.
                                 itemNumber += 1;
                                 // Example: with a sequence start of 1000 and an increment of 2,
                                 // the first item is numbered 1002 and the second 1004. An
