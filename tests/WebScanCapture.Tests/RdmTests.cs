@@ -116,9 +116,7 @@ namespace WebScanCapture.Tests
                 switch (function)
                 {
                     case "GetScannerXml":
-                        return "<ScannerDetail><MetaScannerType>M</MetaScannerType><MetaSerialNumber>S</MetaSerialNumber><VersionSvc>V</VersionSvc>"
-                            + string.Concat(new[] { "CapDoubleFeedDetection", "CapEndorser", "CapFranker" }.Select(c => "<" + c + "><Available>true</Available></" + c + ">"))
-                            + "</ScannerDetail>";
+                        return ScannerXml;
                     case "StartOperation":
                         lock (starts) starts.Add(parameter);
                         return "Success";
@@ -154,6 +152,36 @@ namespace WebScanCapture.Tests
             }
         }
 
+        [Fact]
+        public void RdmNetworkEndsTheFeedWithAnErrorWhenTheScannerAnswersWithAnErrorStatus()
+        {
+            string url = "http://127.0.0.1:" + FreePort() + "/";
+            HttpListener scanner = Serve(url, (function, parameter) =>
+                function == "GetResponseXml" ? null : function == "GetScannerXml" ? ScannerXml : "Success");
+            try
+            {
+                using (var s = new CaptureSession())
+                {
+                    var msg = CaptureSession.Message(20);
+                    msg.m_strURL = url;
+                    s.Call(n => n.InitializeScanner(msg));
+                    Assert.True(s.Next<InitializeCompleteEventArgs>().m_bSuccess);
+                    s.Call(n => n.StartCapture());
+                    Assert.True(s.Next<StartScanCompleteEventArgs>().m_bSuccess);
+                    Assert.Contains("StatusCode=500", s.Next<ScanErrorEventArgs>().m_strError);
+                    Assert.False(s.Net.isFeeding);
+                }
+            }
+            finally
+            {
+                scanner.Stop();
+            }
+        }
+
+        static readonly string ScannerXml = "<ScannerDetail><MetaScannerType>M</MetaScannerType><MetaSerialNumber>S</MetaSerialNumber><VersionSvc>V</VersionSvc>"
+            + string.Concat(new[] { "CapDoubleFeedDetection", "CapEndorser", "CapFranker" }.Select(c => "<" + c + "><Available>true</Available></" + c + ">"))
+            + "</ScannerDetail>";
+
         static int FreePort()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
@@ -163,7 +191,7 @@ namespace WebScanCapture.Tests
             return port;
         }
 
-        /// <summary>A scripted scanner: answer(Function, Parameter) gives the reply body.</summary>
+        /// <summary>A scripted scanner: answer(Function, Parameter) gives the reply body, or null for an error status.</summary>
         static HttpListener Serve(string url, Func<string, string, string> answer)
         {
             var listener = new HttpListener();
@@ -177,7 +205,9 @@ namespace WebScanCapture.Tests
                     try { context = listener.GetContext(); }
                     catch (Exception) { return; }
                     string[] fields = new StreamReader(context.Request.InputStream).ReadToEnd().Split(new[] { '&' }, 4);
-                    byte[] reply = Encoding.ASCII.GetBytes(answer(fields[0].Substring("Function=".Length), fields[2].Substring("Parameter=".Length)));
+                    string body = answer(fields[0].Substring("Function=".Length), fields[2].Substring("Parameter=".Length));
+                    context.Response.StatusCode = body == null ? 500 : 200;
+                    byte[] reply = Encoding.ASCII.GetBytes(body ?? "Internal Server Error");
                     context.Response.OutputStream.Write(reply, 0, reply.Length);
                     context.Response.Close();
                 }

@@ -289,7 +289,8 @@ namespace CaptureNET.SorterPages
         /// <summary>
         /// Runs on the feed thread. It polls GetResponseXml for each item and delivers it,
         /// restarting the operation when the device reports a timeout warning or an empty hopper.
-        /// It ends on a stop request, a device exception, or an exception thrown here.
+        /// It ends on a stop request, a device exception, an error status, or an exception thrown
+        /// here.
         /// </summary>
         private void ScanBatchFeedLoop()
         {
@@ -474,6 +475,16 @@ namespace CaptureNET.SorterPages
                                     }
                                 }
                             }
+                        }
+                        else if (response.m_nStatusCode != 200)
+                        {
+                            // A device that is offline or answers with an error status ends the
+                            // feed with an error instead of being polled again at once.
+                            HandlePendingError(6011, "\"GetResponseXml\" Error:" + "\r\n" +
+                                "StatusCode=" + response.m_nStatusCode.ToString() + "\r\n" +
+                                "ReasonPhrase=" + response.m_strReasonPhrase + "\r\n" +
+                                "ResponseBody=" + response.m_strResponseBody);
+                            running = false;
                         }
                     }
                 }
@@ -717,6 +728,16 @@ namespace CaptureNET.SorterPages
                                     running = false;
                                 }
                             }
+                        }
+                        else if (response.m_nStatusCode != 200)
+                        {
+                            // A device that is offline or answers with an error status ends the
+                            // feed with an error instead of being polled again at once.
+                            HandlePendingError(6011, "\"GetResponseXml\" Error:" + "\r\n" +
+                                "StatusCode=" + response.m_nStatusCode.ToString() + "\r\n" +
+                                "ReasonPhrase=" + response.m_strReasonPhrase + "\r\n" +
+                                "ResponseBody=" + response.m_strResponseBody);
+                            running = false;
                         }
                     }
                 }
