@@ -121,6 +121,38 @@ namespace WebScanCapture.Tests
             }
         }
 
+        [Fact]
+        public void NativeImportStartsTheItemAgainFromTheFrontAfterClear()
+        {
+            string front = Path.Combine(CaptureSession.Items, "check1.front.png"), back = Path.Combine(CaptureSession.Items, "check1.back.png");
+            using (var s = new CaptureSession())
+            {
+                s.Call(n => n.InitializeScanner(CaptureSession.Message(16, 500, 5)));
+                Assert.True(s.Next<InitializeCompleteEventArgs>().m_bSuccess);
+                Form page = UiThread.Invoke(() => Application.OpenForms.Cast<Form>().Last());
+                var import = (Button)Control(page, "importButton");
+                var crop = Control(page, "cropImageControl1");
+                string importFront = UiThread.Invoke(() => import.Text);
+                for (int pass = 0; pass < 2; pass++)
+                {
+                    ChooseFile(import, front);
+                    UiThread.Invoke(() => LibsTests.Handler(crop, "ciToolStripDoneButton_Click", EventArgs.Empty));
+                    ChooseFile(import, back);
+                    UiThread.Invoke(() => LibsTests.Handler(crop, "ciToolStripDoneButton_Click", EventArgs.Empty));
+                    if (pass == 0)
+                    {
+                        // Clear after both sides: the send button goes back to importing a front.
+                        UiThread.Invoke(() => ((Button)Control(page, "clearButton")).PerformClick());
+                        Assert.Equal(importFront, UiThread.Invoke(() => import.Text));
+                    }
+                }
+                UiThread.Invoke(() => import.PerformClick());
+                var item = s.Next<ScanItemReadyEventArgs>();
+                CaptureSession.AssertPicture(front, item.m_pBWFrontImgBuf);
+                CaptureSession.AssertPicture(back, item.m_pBWBackImgBuf);
+            }
+        }
+
         internal static Control Control(Control parent, string name)
         {
             return (Control)parent.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(parent);

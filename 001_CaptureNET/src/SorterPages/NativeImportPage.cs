@@ -221,7 +221,7 @@ namespace CaptureNET.SorterPages
 		#endregion
 
         /// <summary>
-        /// Clearing the pictures does not reset the front/back flag or the button text.
+        /// Clearing the pictures starts the item again from the front import.
         /// </summary>
         private void clearButton_Click(object sender, EventArgs e)
         {
@@ -230,6 +230,8 @@ namespace CaptureNET.SorterPages
                 frontImgPictureBox.Image = null;
                 backImgPictureBox.Image = null;
                 cropImageControl1.SetImage(null);
+                isFrontImg = true;
+                importButton.Text = Resources.Strings.niImportButton1;
             }
             catch (Exception ex)
             {
@@ -315,8 +317,8 @@ namespace CaptureNET.SorterPages
         }
 
         /// <summary>
-        /// Any failure to encode yields null instead of an exception, so the caller sends the item
-        /// with an empty image buffer.
+        /// A failure to encode, such as a missing picture, goes to the caller, which shows it and
+        /// sends no item.
         /// </summary>
         private byte[] BmpToByteArray(System.Drawing.Image image, System.Drawing.Imaging.ImageFormat format)
         {
@@ -331,7 +333,7 @@ namespace CaptureNET.SorterPages
             }
             catch (Exception)
             {
-                return null;
+                throw;
             }
         }
 
