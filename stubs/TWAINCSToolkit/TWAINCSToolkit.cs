@@ -3,7 +3,8 @@
 // the members the TWAIN sorter pages call. Its one source is a duplex check scanner whose feeder
 // holds the checks of the stand-in input folder (StubFeeder.cs); each MSG_ENABLEDS feeds them all.
 // The bitmaps carry the set resolution; pixel type and bit depth are kept and reported, and the
-// pictures keep their own colours.
+// pictures keep their own colours. WEBSCAN_STUB_TWAIN_REFUSE names a capability whose MSG_SET the
+// source refuses (BADVALUE), as a source does with a value it cannot take.
 using System;
 using System.Linq;
 using System.Collections.Generic;
@@ -111,8 +112,12 @@ namespace TWAINWorkingGroupToolkit
                     a_szStatus = "No such data source: " + a_szData;
                     return TWAIN.STS.FAILURE;
                 }
-                // Opening again (after a failed open that never closed) starts the source afresh.
-                CloseDriver();
+                // As in TWAIN's state machine, an open source cannot be opened again before it is closed.
+                if (dsOpen)
+                {
+                    a_szStatus = "The data source is already open.";
+                    return TWAIN.STS.SEQERROR;
+                }
                 caps = new Dictionary<string, string>
                 {
                     { "ICAP_XFERMECH", "TWTY_UINT16,0" },
@@ -142,7 +147,8 @@ namespace TWAINWorkingGroupToolkit
                         {
                             return TWAIN.STS.CAPUNSUPPORTED;
                         }
-                        if (cap.Length != 4 || cap[1] != "TWON_ONEVALUE" || cap[0] == "CAP_DUPLEX" || cap[0] == "CAP_SERIALNUMBER")
+                        if (cap.Length != 4 || cap[1] != "TWON_ONEVALUE" || cap[0] == "CAP_DUPLEX" || cap[0] == "CAP_SERIALNUMBER"
+                            || cap[0] == Environment.GetEnvironmentVariable("WEBSCAN_STUB_TWAIN_REFUSE"))
                         {
                             a_szStatus = "Cannot set " + a_szData;
                             return TWAIN.STS.BADVALUE;

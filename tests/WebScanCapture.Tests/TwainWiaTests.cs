@@ -80,6 +80,43 @@ namespace WebScanCapture.Tests
         }
 
         [Fact]
+        public void TwainFxdClosesTheSourceWhenOpeningItFailsSoTheNextOpenWorks()
+        {
+            Timer messageCloser = null;
+            Environment.SetEnvironmentVariable("WEBSCAN_STUB_TWAIN_REFUSE", "ICAP_BITDEPTH");
+            try
+            {
+                using (var s = new CaptureSession())
+                {
+                    s.Call(n => n.InitializeScanner(CaptureSession.Message(15)));
+                    Assert.True(s.Next<InitializeCompleteEventArgs>().m_bSuccess);
+                    Form page = UiThread.Invoke(() => Application.OpenForms.Cast<Form>().Last());
+                    var open = (Button)CaptureNetTests.Control(page, "openCloseButton");
+                    messageCloser = UiThread.Invoke(() =>
+                    {
+                        // Answers each message box the page shows, as a user would.
+                        var timer = new Timer { Interval = 50 };
+                        timer.Tick += delegate { Form box = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal); if (box != null) box.Close(); };
+                        timer.Start();
+                        return timer;
+                    });
+                    UiThread.Invoke(() => ((ComboBox)CaptureNetTests.Control(page, "twainDevicesComboBox")).SelectedIndex = 0);
+                    UiThread.Invoke(() => open.PerformClick());
+                    Assert.Equal("Open", UiThread.Invoke(() => open.Text));
+
+                    Environment.SetEnvironmentVariable("WEBSCAN_STUB_TWAIN_REFUSE", null);
+                    UiThread.Invoke(() => open.PerformClick());
+                    Assert.True(s.Next<ScannerInfoReadyEventArgs>(5000).m_bSuccess);
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("WEBSCAN_STUB_TWAIN_REFUSE", null);
+                if (messageCloser != null) UiThread.Invoke(() => messageCloser.Dispose());
+            }
+        }
+
+        [Fact]
         public void WiaScansTheFrontAndBackAtTheChosenSizeThroughItsWindow()
         {
             // Personal (6 x 2.75 inches), then Business (8.25 x 3), landscape at 200 dpi; each

@@ -231,6 +231,9 @@ namespace CaptureNET.SorterPages
                     if (sts != TWAIN.STS.SUCCESS)
                     {
                         MessageBox.Show("Could not set the memory transfer mechanism. sts=" + sts.ToString() + " -- szStatus=" + szStatus);
+                        // From here on every failure closes the source opened above, so the next
+                        // Open can open it again.
+                        twainToolkit.CloseDriver();
                         openCloseButton.Text = "Open";
                         setDefaultButton.Enabled = false;
                         settingsButton.Enabled = false;
@@ -248,6 +251,7 @@ namespace CaptureNET.SorterPages
                     if (sts != TWAIN.STS.SUCCESS)
                     {
                         MessageBox.Show("Could not set the indicator capability. sts=" + sts.ToString() + " -- szStatus=" + szStatus);
+                        twainToolkit.CloseDriver();
                         openCloseButton.Text = "Open";
                         setDefaultButton.Enabled = false;
                         settingsButton.Enabled = false;
@@ -346,6 +350,7 @@ namespace CaptureNET.SorterPages
                                                                                             }
                                                                                         default:
                                                                                             MessageBox.Show("Could not get the duplex capability. sts=" + sts.ToString() + " -- szStatus=" + szStatus);
+                                                                                            twainToolkit.CloseDriver();
                                                                                             openCloseButton.Text = "Open";
                                                                                             setDefaultButton.Enabled = false;
                                                                                             settingsButton.Enabled = false;
@@ -402,6 +407,7 @@ namespace CaptureNET.SorterPages
                                                                                     break;
                                                                                 default:
                                                                                     MessageBox.Show("Could not enable autobright. sts=" + sts.ToString() + " -- szStatus=" + szStatus);
+                                                                                    twainToolkit.CloseDriver();
                                                                                     openCloseButton.Text = "Open";
                                                                                     setDefaultButton.Enabled = false;
                                                                                     settingsButton.Enabled = false;
@@ -413,6 +419,7 @@ namespace CaptureNET.SorterPages
                                                                             break;
                                                                         default:
                                                                             MessageBox.Show("Could not enable automatic border detection. sts=" + sts.ToString() + " -- szStatus=" + szStatus);
+                                                                            twainToolkit.CloseDriver();
                                                                             openCloseButton.Text = "Open";
                                                                             setDefaultButton.Enabled = false;
                                                                             settingsButton.Enabled = false;
@@ -424,6 +431,7 @@ namespace CaptureNET.SorterPages
                                                                     break;
                                                                 default:
                                                                     MessageBox.Show("Could not set the bit depth. sts=" + sts.ToString() + " -- szStatus=" + szStatus);
+                                                                    twainToolkit.CloseDriver();
                                                                     openCloseButton.Text = "Open";
                                                                     setDefaultButton.Enabled = false;
                                                                     settingsButton.Enabled = false;
@@ -435,6 +443,7 @@ namespace CaptureNET.SorterPages
                                                             break;
                                                         default:
                                                             MessageBox.Show("Could not set the Automatic Deskew capability. sts=" + sts.ToString() + " -- szStatus=" + szStatus);
+                                                            twainToolkit.CloseDriver();
                                                             openCloseButton.Text = "Open";
                                                             setDefaultButton.Enabled = false;
                                                             settingsButton.Enabled = false;
@@ -446,6 +455,7 @@ namespace CaptureNET.SorterPages
                                                     break;
                                                 default:
                                                     MessageBox.Show("Could not set the pixel type. sts=" + sts.ToString() + " -- szStatus=" + szStatus);
+                                                    twainToolkit.CloseDriver();
                                                     openCloseButton.Text = "Open";
                                                     setDefaultButton.Enabled = false;
                                                     settingsButton.Enabled = false;
@@ -457,6 +467,7 @@ namespace CaptureNET.SorterPages
                                             break;
                                         default:
                                             MessageBox.Show("Could not set the Y-Resolution. sts=" + sts.ToString() + " -- szStatus=" + szStatus);
+                                            twainToolkit.CloseDriver();
                                             openCloseButton.Text = "Open";
                                             setDefaultButton.Enabled = false;
                                             settingsButton.Enabled = false;
@@ -468,6 +479,7 @@ namespace CaptureNET.SorterPages
                                     break;
                                 default:
                                     MessageBox.Show("Could not set the X-Resolution. sts=" + sts.ToString() + " -- szStatus=" + szStatus);
+                                    twainToolkit.CloseDriver();
                                     openCloseButton.Text = "Open";
                                     setDefaultButton.Enabled = false;
                                     settingsButton.Enabled = false;
@@ -479,6 +491,7 @@ namespace CaptureNET.SorterPages
                             break;
                         default:
                             MessageBox.Show("Could not set the Automatic Deskew capability. sts=" + sts.ToString() + " -- szStatus=" + szStatus);
+                            twainToolkit.CloseDriver();
                             openCloseButton.Text = "Open";
                             setDefaultButton.Enabled = false;
                             settingsButton.Enabled = false;
@@ -491,6 +504,7 @@ namespace CaptureNET.SorterPages
                 catch (Exception ex)
                 {
                     MessageBox.Show(ex.ToString());
+                    twainToolkit.CloseDriver();
                     openCloseButton.Text = "Open";
                     setDefaultButton.Enabled = false;
                     settingsButton.Enabled = false;
