@@ -646,12 +646,13 @@ namespace CaptureNET.SorterPages
                     osVerString = Environment.OSVersion.ToString();
                     WscEvents.ScanInfoEvent(this, true, "Scanner Info retrieved successfully.", makeString, modelString, snString, apiVerString, releaseString, osVerString);
 
-                    // Import mode drops the open scanner. tkOpenBool is left unchanged here, so
-                    // FormClosing may call CloseDriver again.
+                    // Import mode drops the open scanner, and tkOpenBool with it, so FormClosing
+                    // does not call CloseDriver again.
                     if (tkOpenBool)
                     {
                         twainToolkit.CloseDriver();
                         openCloseButton.Text = "Open";
+                        tkOpenBool = false;
                     }
                 }
                 else
@@ -659,9 +660,9 @@ namespace CaptureNET.SorterPages
                     twainSetGroupBox.Enabled = true;
                     scanInfoGroupBox.Enabled = true;
                     scanButton.Text = "Scan Front";
-                    // Leaving import mode allows scanning again only if a capture mode is still
-                    // chosen.
-                    scanButton.Enabled = capModeComboBox.SelectedIndex != -1;
+                    // Leaving import mode allows scanning again only if the scanner is open and a
+                    // capture mode is still chosen.
+                    scanButton.Enabled = tkOpenBool && capModeComboBox.SelectedIndex != -1;
                     cropImageControl1.SetImage(null);
                     frontImgPictureBox.Image = null;
                     backImgPictureBox.Image = null;
