@@ -20,6 +20,9 @@ namespace CaptureNET.SorterPages
         private bool isFeeding;
         private bool isShuttingDown;
         private bool sdWhileFeeding;
+        // Held while Shutdown tests isFeeding and sets sdWhileFeeding, and while a feed loop ends,
+        // so a loop that ends at that moment still sees the deferred shutdown.
+        private readonly object feedLock = new object();
         private string urlString;
         private string rdmUserID;
         private long itemNumber;
@@ -251,6 +254,7 @@ namespace CaptureNET.SorterPages
                 // A shutdown during feeding is deferred. sdWhileFeeding makes the feed loop skip
                 // its own stop event and call Shutdown again once it exits, and that second call
                 // then releases the scanner.
+                lock (feedLock)
                 if (isFeeding == true)
                 {
                     WscEvents.WriteLog(this, LogCategory.ShutdownSequence, @"Detected shutdown call during feeding.  Stopping feed before returning to shutdown procedure.");
@@ -505,7 +509,7 @@ namespace CaptureNET.SorterPages
             // This cleanup runs on every exit from the loop, including after an exception. It
             // clears isFeeding before the deferred Shutdown runs, so that Shutdown releases the
             // scanner instead of deferring again.
-            isFeeding = false;
+            lock (feedLock) isFeeding = false;
             if (sdWhileFeeding == true)
             {
                 sdWhileFeeding = false;
@@ -754,7 +758,7 @@ namespace CaptureNET.SorterPages
                 HandlePendingError(6000, @"Feed Loop Exception: " + e.Message);
             }
 
-            isFeeding = false;
+            lock (feedLock) isFeeding = false;
             if (sdWhileFeeding == true)
             {
                 sdWhileFeeding = false;

@@ -75,6 +75,12 @@ namespace CaptureNET.SorterPages
         private bool sdWhileFeeding;
 
         /// <summary>
+        /// Held while Shutdown tests isFeeding and sets sdWhileFeeding, and while a feed loop
+        /// ends, so a loop that ends at that moment still sees the deferred shutdown.
+        /// </summary>
+        private readonly object feedLock = new object();
+
+        /// <summary>
         /// isShuttingDown is used to avoid the Initialize() call while shutdown is in progress.
         /// </summary>
         private bool isShuttingDown;
@@ -338,6 +344,7 @@ namespace CaptureNET.SorterPages
                 // A shutdown during feeding is done in two steps. The stop is requested here. When
                 // the loop ends it sees sdWhileFeeding and calls Shutdown again, and by then
                 // isFeeding is false, so the release branch runs and ShutdownEvent is raised once.
+                lock (feedLock)
                 if (isFeeding)
                 {
                     WscEvents.WriteLog(this, LogCategory.ShutdownSequence, "Detected shutdown call during feeding.  Stopping feed before returning to shutdown procedure.");
@@ -679,7 +686,7 @@ namespace CaptureNET.SorterPages
 
             // This cleanup runs after every way out of the loop, including exceptions, so
             // isFeeding never stays raised once the thread ends.
-            isFeeding = false;
+            lock (feedLock) isFeeding = false;
             // This completes a Shutdown that arrived while feeding. It is called on this feed
             // thread, and isFeeding is already false, so Shutdown takes its release path.
             if (sdWhileFeeding == true)
@@ -976,7 +983,7 @@ namespace CaptureNET.SorterPages
                 HandlePendingError(ErrorCodes.RDM_GEN, "Feed Loop Exception: " + e.Message);
             }
 
-            isFeeding = false;
+            lock (feedLock) isFeeding = false;
             if (sdWhileFeeding == true)
             {
                 sdWhileFeeding = false;
@@ -1256,7 +1263,7 @@ namespace CaptureNET.SorterPages
                 HandlePendingError(ErrorCodes.RDM_GEN , "Feed Loop Exception: " + e.Message);
             }
 
-            isFeeding = false;
+            lock (feedLock) isFeeding = false;
             if (sdWhileFeeding == true)
             {
                 sdWhileFeeding = false;
