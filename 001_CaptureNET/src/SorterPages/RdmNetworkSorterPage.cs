@@ -1005,6 +1005,8 @@ namespace CaptureNET.SorterPages
                 result.m_nStatusCode = httpResp != null ? (int)httpResp.StatusCode : 599;
                 result.m_strReasonPhrase = httpResp != null ? httpResp.StatusDescription : e.Status.ToString();
                 result.m_strResponseBody = e.Message;
+                // The error reply is closed so its connection is freed for the next request.
+                if (e.Response != null) e.Response.Close();
             }
             catch (Exception e)
             {
