@@ -187,7 +187,7 @@ namespace EpsonBankDriverS1000
             try
             {
                 // When not feeding, no device call is made and success is reported. This is also
-                // the path taken after any error has cleared isFeeding.
+                // the path taken after an error that ended the feed has cleared isFeeding.
                 if (this.isFeeding)
                 {
                     // The status callback is cancelled before the function so that no further item
@@ -566,6 +566,7 @@ namespace EpsonBankDriverS1000
             nErr = this.mfDev.SCNMICRFunctionContinuously(FunctionType.MF_FUNC_NORMAL);
             if (nErr != ErrorCode.ESMIC_SUCCESS)
             {
+                this.isFeeding = false;
                 this.HandlePendingError((int)nErr, "Feed Error");
             }
             return;
@@ -986,10 +987,8 @@ namespace EpsonBankDriverS1000
             // message.
             this.ErrorEvent(this, (int)this.ConvertErrorCode(nErr), this.errorString);
             this.errorString = "";
-            // Every reported error, including those raised during Initialize or Shutdown, clears
-            // isFeeding. A later StopScan then takes the idle branch and reports success without
-            // sending a cancel to the device.
-            this.isFeeding = false;
+            // isFeeding is left alone: an error on one item leaves the device feeding, so a later
+            // StopScan still cancels it. The callers where the feed has ended clear it themselves.
         }
 
         /// <summary>

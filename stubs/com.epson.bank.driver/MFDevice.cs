@@ -3,7 +3,8 @@
 // the folder named by WEBSCAN_STUB_ITEMS (unset: stubs/items/ beside bin/): check N is N.micr (one line, the MICR line
 // in the host's letters d, c, b), N.front.png and N.back.png. A feed function takes the checks not yet fed since the
 // device was opened, in name order, reports each through SCNMICRStatusCallback (0xC9, 0xCB, 0xCC) and then reports
-// FUNCTION_DONE; a feed function with an empty hopper waits for paper without reporting anything.
+// FUNCTION_DONE; a feed function with an empty hopper waits for paper without reporting anything. An empty (0-byte)
+// picture file is a face the device read no image of: GetScanImage of that face answers ESMIC_ERR_NO_IMAGE.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -207,19 +208,25 @@ namespace com.epson.bank.driver
             try
             {
                 micrLine = new string(File.ReadAllText(check + ".micr").Trim().Select(c => c == 'd' ? 't' : c == 'c' ? 'o' : c == 'b' ? 'a' : c).ToArray());
-                using (var picture = Image.FromFile(check + ".front.png"))
-                {
-                    front = new Bitmap(picture);
-                }
-                using (var picture = Image.FromFile(check + ".back.png"))
-                {
-                    back = new Bitmap(picture);
-                }
+                front = Face(check + ".front.png");
+                back = Face(check + ".back.png");
                 return ErrorCode.ESMIC_SUCCESS;
             }
             catch (Exception)
             {
                 return ErrorCode.ESMIC_ERR_IMAGE_FILEREAD;
+            }
+        }
+
+        private static Bitmap Face(string file)
+        {
+            if (new FileInfo(file).Length == 0)
+            {
+                return null;
+            }
+            using (var picture = Image.FromFile(file))
+            {
+                return new Bitmap(picture);
             }
         }
         #endregion
@@ -238,6 +245,10 @@ namespace com.epson.bank.driver
         public ErrorCode GetScanImage(int transaction, MFScan scan)
         {
             Bitmap picture = face == ScanSide.MF_SCAN_FACE_BACK ? back : front;
+            if (picture == null)
+            {
+                return ErrorCode.ESMIC_ERR_NO_IMAGE;
+            }
             var rect = new Rectangle(0, 0, picture.Width, picture.Height);
             var image = new Bitmap(picture.Width, picture.Height, PixelFormat.Format24bppRgb);
             BitmapData from = picture.LockBits(rect, ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
