@@ -50,8 +50,8 @@ namespace EpsonBankDriverS2000
         //semaphores
         private bool isInitializing;
         /// <summary>
-        /// Also cleared by every HandlePendingError call, so any reported error, even an
-        /// endorsement failure, marks feeding as stopped.
+        /// Cleared where the feed ends (a stop, a device error stop, a failed feed start or re-arm);
+        /// an error on one item or its endorsement leaves it set, as the device still feeds.
         /// </summary>
         private bool isFeeding;
         private bool isShuttingDown;
@@ -567,6 +567,7 @@ namespace EpsonBankDriverS2000
             result = mfDev.SCNMICRFunctionContinuously(FunctionType.START_FEED);
             if (result != ErrorCode.ESUCCESS)
             {
+                isFeeding = false;
                 HandlePendingError((int)result, "Feed Error");
             }
         }
@@ -1095,8 +1096,8 @@ namespace EpsonBankDriverS2000
         }
 
         /// <summary>
-        /// Raises the error event, then clears errorString and isFeeding. The caller's text is used
-        /// only when ConvertErrorCode leaves errorString alone.
+        /// Raises the error event, then clears errorString; isFeeding is left to the callers. The
+        /// caller's text is used only when ConvertErrorCode leaves errorString alone.
         /// </summary>
         private void HandlePendingError(int nErr, string strErr)
         {
@@ -1107,9 +1108,8 @@ namespace EpsonBankDriverS2000
             // For -480 and -1110 that text is empty.
             ErrorEvent(this, (Int64)ConvertErrorCode(nErr), errorString);
 
-            //Reset semaphore and error string
+            //Reset error string
             errorString = "";
-            isFeeding = false;
         }
 
         /// <summary>

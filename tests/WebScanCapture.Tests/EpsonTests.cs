@@ -102,6 +102,7 @@ namespace WebScanCapture.Tests
         /// </summary>
         [Theory]
         [InlineData(typeof(EpsonBankDriverS1000.EpsonBankDriver), typeof(EpsonBankDriverS1000.EpsonInitMsg))]
+        [InlineData(typeof(EpsonBankDriverS2000.EpsonBankDriver), typeof(EpsonBankDriverS2000.EpsonInitMsg))]
         public void AStopAfterAnItemWithoutImageCancelsTheFeed(Type driverType, Type msgType)
         {
             string dir = CopyItems();
