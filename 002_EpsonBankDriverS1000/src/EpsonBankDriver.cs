@@ -585,8 +585,8 @@ namespace EpsonBankDriverS1000
         }
 
         /// <summary>
-        /// The raise helpers below invoke the static events directly. Subscribers are shared by all
-        /// instances, since the events are static.
+        /// The raise helpers below invoke the static events directly; the error event may have no
+        /// subscriber. Subscribers are shared by all instances, since the events are static.
         /// </summary>
         private void InitEvent(object sender, bool m_bSuccess, string m_strInitReqStat)
         {
@@ -659,7 +659,7 @@ namespace EpsonBankDriverS1000
             args.m_nErr = m_nErr;
             args.m_strError = m_strError;
 
-            ScanErrorEvent(sender, args);
+            ScanErrorEvent?.Invoke(sender, args);
         }
 
         private void WriteLog(object sender, int m_nCat, string m_strMsg)

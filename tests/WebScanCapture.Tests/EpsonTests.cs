@@ -123,6 +123,14 @@ namespace WebScanCapture.Tests
             }
         }
 
+        [Theory]
+        [InlineData(typeof(EpsonBankDriverS1000.EpsonBankDriver))]
+        public void ADeviceErrorIsReportedWithoutAnErrorSubscriber(Type driverType)
+        {
+            object driver = Activator.CreateInstance(driverType);
+            driverType.GetMethod("MFDevice_MicrStatusCallback").Invoke(driver, new object[] { 1, MainStatus.P_MF_CALLBACK_TYPE_ERROR_STOP, ErrorCode.ESMIC_ERR_PAPER_JAM, "TM-S1000U" });
+        }
+
         static string CopyItems()
         {
             string dir = Path.Combine(Path.GetTempPath(), "epson-" + Guid.NewGuid().ToString("N"));
