@@ -28,8 +28,8 @@ namespace EpsonBankDriverS2000
 
         /// <summary>
         /// These events are static, so every instance raises them to the same subscribers. The fire
-        /// methods invoke them without a null check, so a handler must be attached before calling
-        /// any public method.
+        /// methods invoke them without a null check, except the error event, so a handler must be
+        /// attached to each other event before calling any public method.
         /// </summary>
         public static event EventHandler<EpsonInitializeEventArgs> InitializeCompleteEvent;
         public static event EventHandler<EpsonScannerInfoEventArgs> ScannerInfoReadyEvent;
@@ -674,7 +674,7 @@ namespace EpsonBankDriverS2000
             EpsonScanErrorEventArgs args = new EpsonScanErrorEventArgs();
             args.m_nErr = m_nErr;
             args.m_strError = m_strError;
-            ScanErrorEvent(sender, args);
+            ScanErrorEvent?.Invoke(sender, args);
         }
 
         //***   WriteLog Event   ***

@@ -125,6 +125,7 @@ namespace WebScanCapture.Tests
 
         [Theory]
         [InlineData(typeof(EpsonBankDriverS1000.EpsonBankDriver))]
+        [InlineData(typeof(EpsonBankDriverS2000.EpsonBankDriver))]
         public void ADeviceErrorIsReportedWithoutAnErrorSubscriber(Type driverType)
         {
             object driver = Activator.CreateInstance(driverType);
