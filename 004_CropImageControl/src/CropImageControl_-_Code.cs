@@ -459,9 +459,10 @@ namespace CropImageControl
                 }
 
                 baseImgPictureBox.Image = baseImg;
-                // Clears any rectangle drawn over the previous image, since its coordinates no
-                // longer match.
+                // Clears any rectangle drawn or selected over the previous image, since its
+                // coordinates no longer match.
                 overlayPictureBox.Image = null;
+                cropRectangle = Rectangle.Empty;
 
                 // New PictureBoxes aligned on top of one another....
                 overlayPictureBox.Location = new Point(0, 0);

@@ -38,25 +38,44 @@ namespace WebScanCapture.Tests
 
         static void CropAndConfirm()
         {
-            var control = new CropImageControl.CropImageControl { Width = 300, Height = 300 };
+            CropImageControl.CropImageControl control = CropToSelection();
             Image done = null;
             control.ImageDone += (s, e) => done = e.endImg;
-            control.ControlError += (s, e) => throw e.controlEx;
-
-            var source = new Bitmap(100, 50);
-            using (Graphics g = Graphics.FromImage(source)) g.Clear(Color.White);
-            source.SetPixel(10, 10, Color.Red);
-            control.SetImage(source);
-
-            Handler(control, "overlayPictureBox_MouseDown", new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
-            Handler(control, "overlayPictureBox_MouseMove", new MouseEventArgs(MouseButtons.Left, 0, 60, 40, 0));
-            Handler(control, "overlayPictureBox_MouseUp", new MouseEventArgs(MouseButtons.Left, 1, 60, 40, 0));
-            Handler(control, "ciToolStripCropButton_Click", EventArgs.Empty);
             Handler(control, "ciToolStripDoneButton_Click", EventArgs.Empty);
 
             Assert.NotNull(done);
             Assert.Equal(new Size(50, 30), done.Size);
             Assert.Equal(Color.Red.ToArgb(), ((Bitmap)done).GetPixel(0, 0).ToArgb());
+        }
+
+        [Fact]
+        public void CropAgainWithoutANewSelectionKeepsTheCroppedImage()
+        {
+            UiThread.Invoke(() =>
+            {
+                CropImageControl.CropImageControl control = CropToSelection();
+                Image done = null;
+                control.ImageDone += (s, e) => done = e.endImg;
+                Handler(control, "ciToolStripCropButton_Click", EventArgs.Empty);
+                Handler(control, "ciToolStripDoneButton_Click", EventArgs.Empty);
+                Assert.Equal(new Size(50, 30), done.Size);
+            });
+        }
+
+        /// <summary>A 100x50 white image with a red dot at (10,10), cropped to the selection (10,10)-(60,40).</summary>
+        static CropImageControl.CropImageControl CropToSelection()
+        {
+            var control = new CropImageControl.CropImageControl { Width = 300, Height = 300 };
+            control.ControlError += (s, e) => throw e.controlEx;
+            var source = new Bitmap(100, 50);
+            using (Graphics g = Graphics.FromImage(source)) g.Clear(Color.White);
+            source.SetPixel(10, 10, Color.Red);
+            control.SetImage(source);
+            Handler(control, "overlayPictureBox_MouseDown", new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
+            Handler(control, "overlayPictureBox_MouseMove", new MouseEventArgs(MouseButtons.Left, 0, 60, 40, 0));
+            Handler(control, "overlayPictureBox_MouseUp", new MouseEventArgs(MouseButtons.Left, 1, 60, 40, 0));
+            Handler(control, "ciToolStripCropButton_Click", EventArgs.Empty);
+            return control;
         }
 
         internal static void Handler(object target, string name, EventArgs e)
