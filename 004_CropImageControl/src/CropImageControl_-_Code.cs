@@ -210,7 +210,8 @@ namespace CropImageControl
                     if ( SetCropRectangle(xPos, yPos) )
                     {                 
                         // A fresh blank bitmap on each move erases the previous rectangle. It is
-                        // sized to the overlay so the drawing lines up with the base image.
+                        // sized to the overlay so the drawing lines up with the base image. The
+                        // previous one, no longer shown, is freed.
                         Bitmap DrawArea = new Bitmap(
                                             overlayPictureBox.Width, 
                                             overlayPictureBox.Height);
@@ -220,8 +221,12 @@ namespace CropImageControl
                         Pen pen = new Pen(Color.Red, 1);
 
                         g.DrawRectangle(pen, cropRectangle);
+                        pen.Dispose();
+                        g.Dispose();
 
+                        Image previous = overlayPictureBox.Image;
                         overlayPictureBox.Image = DrawArea;
+                        if (previous != null) { previous.Dispose(); }
                     }
                 }
 

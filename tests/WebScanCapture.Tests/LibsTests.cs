@@ -62,6 +62,24 @@ namespace WebScanCapture.Tests
             });
         }
 
+        [Fact]
+        public void EachDragMoveFreesTheRectangleDrawnBefore()
+        {
+            UiThread.Invoke(() =>
+            {
+                var control = new CropImageControl.CropImageControl { Width = 300, Height = 300 };
+                control.ControlError += (s, e) => throw e.controlEx;
+                control.SetImage(new Bitmap(100, 50));
+                var overlay = (PictureBox)control.GetType().GetField("overlayPictureBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(control);
+                Handler(control, "overlayPictureBox_MouseDown", new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
+                Handler(control, "overlayPictureBox_MouseMove", new MouseEventArgs(MouseButtons.Left, 0, 30, 30, 0));
+                Image first = overlay.Image;
+                Handler(control, "overlayPictureBox_MouseMove", new MouseEventArgs(MouseButtons.Left, 0, 40, 40, 0));
+                Assert.NotSame(first, overlay.Image);
+                Assert.Throws<ArgumentException>(() => first.Width);
+            });
+        }
+
         /// <summary>A 100x50 white image with a red dot at (10,10), cropped to the selection (10,10)-(60,40).</summary>
         static CropImageControl.CropImageControl CropToSelection()
         {
