@@ -328,8 +328,8 @@ namespace CropImageControl
                                                     new Size((int)(cropRectangle.Width * imgPerXDif), 
                                                     (int)(cropRectangle.Height * imgPerYDif)));
 
-                // Working copy for Clone. The cropped result becomes the displayed image through
-                // SetPicBoxes, which also clears the drawn rectangle.
+                // Working copy for Clone, freed once the crop is taken. The cropped result becomes
+                // the displayed image through SetPicBoxes, which also clears the drawn rectangle.
                 Bitmap sourceBitmap = new Bitmap(baseImgPictureBox.Image);
 
                 // New Rectangle will have a width or height of 0 in the event a section is not selected
@@ -338,6 +338,7 @@ namespace CropImageControl
                 {
                     SetPicBoxes(sourceBitmap.Clone(newCropRectangle, sourceBitmap.PixelFormat));
                 }
+                sourceBitmap.Dispose();
  
             }
             catch (Exception ex)
