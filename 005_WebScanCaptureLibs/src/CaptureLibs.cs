@@ -32,7 +32,7 @@ namespace WebScanCaptureLibs
                     rXmlDocument.Load(rXmlReader);
                 }
 
-                rNode = rXmlDocument.FirstChild.ChildNodes[0];
+                rNode = rXmlDocument.DocumentElement.ChildNodes[0];
                 if (rNode == null)
                     return "en";
 

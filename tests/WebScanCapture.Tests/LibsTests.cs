@@ -21,6 +21,8 @@ namespace WebScanCapture.Tests
             {
                 File.WriteAllText(file, "<root><CultureInfo>es</CultureInfo></root>");
                 Assert.Equal("es", CaptureLibs.GetCultureString());
+                File.WriteAllText(file, "<?xml version=\"1.0\" encoding=\"utf-8\"?>\r\n<root><CultureInfo>fr</CultureInfo></root>");
+                Assert.Equal("fr", CaptureLibs.GetCultureString());
                 File.Delete(file);
                 Assert.Equal("en", CaptureLibs.GetCultureString());
             }
