@@ -170,13 +170,18 @@ namespace WebScanCapture_DemoForm
                     SetMicrLabel2(scanItemList[itemIdx].m_strMicrLine);
                     SetSeqNumLabel2(scanItemList[itemIdx].m_nSequenceNum.ToString());
                     // A null image buffer makes the MemoryStream constructor throw. The catch
-                    // below then reports it, and the labels already set stay as they are.
+                    // below then reports it, and the labels already set stay as they are. An image
+                    // read from a stream needs that stream as long as it lives, so the boxes get
+                    // copies that outlive the streams.
                     using (MemoryStream ms = new MemoryStream(scanItemList[itemIdx].m_pBWFrontImgBuf))
                     {
                         using (MemoryStream ms1 = new MemoryStream(scanItemList[itemIdx].m_pBWBackImgBuf))
                         {
-                            SetPictureBox1(Image.FromStream(ms));
-                            SetPictureBox2(Image.FromStream(ms1));
+                            using (Image front = Image.FromStream(ms), back = Image.FromStream(ms1))
+                            {
+                                SetPictureBox1(new Bitmap(front));
+                                SetPictureBox2(new Bitmap(back));
+                            }
                         }
                     }
 
