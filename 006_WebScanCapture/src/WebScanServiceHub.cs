@@ -12,6 +12,7 @@ namespace WebScanCapture
         public static bool isConnected = false;
         public static bool discWhileProcessing = false;
         public static bool discAfterShutdown = false;
+        private static readonly object connectLock = new object();
 
         private static IHubContext _context;
 
@@ -374,25 +375,30 @@ namespace WebScanCapture
 
         private void HandleConnect()
         {
-            // The accepted client reconnecting keeps its connection id and is accepted again.
-            if (isConnected == false || Context.ConnectionId == GlobalObjects.connID)
+            // Checked and taken under one lock, so of two clients connecting at once only one is
+            // accepted.
+            lock (connectLock)
             {
-                isConnected = true;
-                GlobalObjects.connID = Context.ConnectionId;
-                GlobalObjects.wscMain.SetNotifyLogo(true);
-                GlobalObjects.wscMain.ShowNotifyTooltip(Resources.Strings.showNotifyTip2 + Context.ConnectionId, 
-                    System.Windows.Forms.ToolTipIcon.None);
+                // The accepted client reconnecting keeps its connection id and is accepted again.
+                if (isConnected == false || Context.ConnectionId == GlobalObjects.connID)
+                {
+                    isConnected = true;
+                    GlobalObjects.connID = Context.ConnectionId;
+                    GlobalObjects.wscMain.SetNotifyLogo(true);
+                    GlobalObjects.wscMain.ShowNotifyTooltip(Resources.Strings.showNotifyTip2 + Context.ConnectionId, 
+                        System.Windows.Forms.ToolTipIcon.None);
 
-                string strEntry = "WebScan client connected: " + Context.ConnectionId;
-                GlobalObjects.wscMain.WriteLogEntry(DateTime.Now, strEntry, LogCategory.Info);
-            }
-            else
-            {
-                string strEntry = "Error: additional connections are not allowed.  Client connection " + Context.ConnectionId + 
-                        " has been quarantined.";
-                GlobalObjects.wscMain.WriteLogEntry(DateTime.Now, strEntry, LogCategory.Info);
+                    string strEntry = "WebScan client connected: " + Context.ConnectionId;
+                    GlobalObjects.wscMain.WriteLogEntry(DateTime.Now, strEntry, LogCategory.Info);
+                }
+                else
+                {
+                    string strEntry = "Error: additional connections are not allowed.  Client connection " + Context.ConnectionId + 
+                            " has been quarantined.";
+                    GlobalObjects.wscMain.WriteLogEntry(DateTime.Now, strEntry, LogCategory.Info);
 
-                HubContext.Clients.Client(Context.ConnectionId).connFail("Error: another client is already connected to WebScan.");
+                    HubContext.Clients.Client(Context.ConnectionId).connFail("Error: another client is already connected to WebScan.");
+                }
             }
         }
 
