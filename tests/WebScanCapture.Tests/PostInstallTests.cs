@@ -62,9 +62,13 @@ namespace WebScanCapture.Tests
             Encrypt("domain.xml", "<root>\r\n\t<domain>https://old.example.test</domain>\r\n</root>",
                 Encoding.ASCII.GetBytes(WebScanCaptureLibs.Keys.GetAesKeyString()), Encoding.ASCII.GetBytes(WebScanCaptureLibs.Keys.GetAesVectString()));
 
+            // The culture file as an editor saves it, with an XML declaration; the update still sets the culture.
+            File.WriteAllText(Path.Combine(ConfigDir, "WebScanConfig.xml"), "<?xml version=\"1.0\" encoding=\"utf-8\"?>\r\n<root>\r\n\t<CultureInfo>es</CultureInfo>\r\n</root>");
+
             string log = RunWizard();
 
             Assert.Contains("Update detected.", log);
+            Assert.Equal("en", CaptureLibs.GetCultureString());
             Assert.Equal("<root>\r\n\t<DoubleFeedEnable>false</DoubleFeedEnable>\r\n\t<DoubleFeedSensitivity>42</DoubleFeedSensitivity>\r\n</root>",
                 File.ReadAllText(Path.Combine(ConfigDir, "rdm.xml")));
             Assert.Contains("<UpdateURL>https://updates.example.test/webscan/</UpdateURL>", Decrypt("update.xml"));
@@ -131,7 +135,7 @@ namespace WebScanCapture.Tests
             string source = Path.Combine(Path.GetTempPath(), "webscan-setup");
             Directory.CreateDirectory(source);
             File.WriteAllText(Path.Combine(source, "WebScanCapture_Setup.xml"),
-                "<root><CheckUpdate>" + checkUpdate + "</CheckUpdate><UpdateURL>" + updateUrl + "</UpdateURL><Quiet>Y</Quiet>" +
+                "<?xml version=\"1.0\" encoding=\"utf-8\"?><root><CheckUpdate>" + checkUpdate + "</CheckUpdate><UpdateURL>" + updateUrl + "</UpdateURL><Quiet>Y</Quiet>" +
                 "<Domains><domain>https://a.example.test</domain><domain>https://b.example.test</domain></Domains></root>");
             return RunWizard("/culture=es", "/sourcedir=" + source);
         }

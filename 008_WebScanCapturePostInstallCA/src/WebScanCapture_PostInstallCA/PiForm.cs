@@ -1102,7 +1102,7 @@ namespace WebScanCapture_PostInstallCA
                             xmlDoc.Load(reader);
                         }
 
-                        XmlNode root = xmlDoc.FirstChild;
+                        XmlNode root = xmlDoc.DocumentElement;
 
                         var cultureInfoVal = root.ChildNodes.Item(0);
 
@@ -3262,8 +3262,9 @@ namespace WebScanCapture_PostInstallCA
                                 quietXml.Load(reader);
                             }
 
-                            // As with the other files, FirstChild must be the root element itself.
-                            XmlNode quietRoot = quietXml.FirstChild;
+                            // The root element is taken, so the answer file may begin with an XML
+                            // declaration.
+                            XmlNode quietRoot = quietXml.DocumentElement;
 
                             // The answer file is read by position, and element names are not
                             // checked: 0 is the update flag, 1 the update URL, 2 the quiet flag, 3
