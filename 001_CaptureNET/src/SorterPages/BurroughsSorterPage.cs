@@ -458,7 +458,7 @@ namespace CaptureNET.SorterPages
         public void PoweredDownEvent()
         {
             // While isInitializing is set, a power-down is reported as an init failure. Otherwise
-            // it completes a requested shutdown; a power-down nobody asked for sends nothing.
+            // it completes a shutdown.
             if (isInitializing)
             {
                 // HandlePendingError clears errorString, so the text is built first.
@@ -467,7 +467,7 @@ namespace CaptureNET.SorterPages
                 isInitializing = false;
                 WscEvents.InitEvent(this, false, strErr);
             }
-            else if (isShuttingDown)
+            else
             {
                 WscEvents.ShutdownEvent(this, true, "Shutdown routine complete.");
                 isShuttingDown = false;

@@ -372,7 +372,7 @@ namespace CaptureNET.SorterPages
                 isInitializing = false;
                 WscEvents.InitEvent(this, false, strErr);
             }
-            else if (isShuttingDown)
+            else
             {
                 WscEvents.ShutdownEvent(this, true, "Shutdown routine complete.");
                 isShuttingDown = false;
