@@ -81,7 +81,8 @@ namespace WebScanCapture.Tests
                     Field<TextBox>(form, "seqIncTextBox").Text = "3";
                     start.PerformClick();
                 });
-                WaitFor(() => items.Items.Count == checks.Length, "the items");
+                // the last item's handler shows its details (and lets other messages run in between) before the list is ours
+                WaitFor(() => items.Items.Count == checks.Length && Field<Label>(form, "seqNumLabel2").Text == (300 + 3 * checks.Length).ToString(), "the items");
                 WaitFor(() => start.Text == "Stop Scan", "the running state");
 
                 UiThread.Invoke(() => items.SelectedIndex = 1);
